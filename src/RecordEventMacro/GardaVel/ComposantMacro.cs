@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.XPath;
 using System.IO;
+using Action = GardaVel.Action;
 
 public class ComposantMacro : AZoneParam {
 	public enum ComportementSouris { Selection, drawLinkabilityDeclencheur, drawLinkabilityReceveur, Moving };
@@ -190,7 +191,7 @@ public class ComposantMacro : AZoneParam {
 					Point click1 = new Point(x, y);
 					int indiceOuput = int.Parse(Static.interrogeXml(xmlNav, "/Scenario/composantMacro[indice=" + indiceComposant + "]/indiceComposantOutput"));
 					if (indiceOuput >= 0) {
-						Transition trans = new Transition(_colParam, _fInvoke, _tp, _sc, dicoIndiceComposant[indiceInput], click1, _scenar);
+						Transition trans = new Transition(_colParam, _fInvoke, _tp, _sc, (ZoneGraphique)dicoIndiceComposant[indiceInput], click1, _scenar);
 						trans.resetTransition = resetTransition;
 						trans.timing = int.Parse(Static.interrogeXml(xmlNav, "/Scenario/composantMacro[indice=" + indiceComposant + "]/timingMs"));
 
@@ -199,7 +200,7 @@ public class ComposantMacro : AZoneParam {
 						click1 = new Point(x, y);
 
 						trans.nom = nom;
-						trans.addDestination(dicoIndiceComposant[indiceOuput], click1);
+						trans.addDestination((ZoneGraphique)dicoIndiceComposant[indiceOuput], click1);
 
 						foreach (int lineNumber in Static.iteratorXml(xmlNav, "/Scenario/composantMacro[indice=" + indiceComposant + "]/ligne[indice=ITERATOR]/indice")) {
 							x = int.Parse(Static.interrogeXml(xmlNav, "/Scenario/composantMacro[indice=" + indiceComposant + "]/ligne[indice=" + lineNumber + "]/coordonnees/X"));

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Drawing.Imaging;
 using System.Management;
+using Action = GardaVel.Action;
 
 class Static
 {

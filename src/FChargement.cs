@@ -1,0 +1,36 @@
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+
+/// <summary>
+/// Fenêtre d'attente affichée pendant le chargement d'un scénario.
+/// </summary>
+public class FChargement : Form
+{
+    private AutoResetEvent evenementAffiche;
+    private Label lbInfo;
+
+    public FChargement(AutoResetEvent _evenementAffiche)
+    {
+        evenementAffiche = _evenementAffiche;
+        Text = "Chargement";
+        FormBorderStyle = FormBorderStyle.FixedToolWindow;
+        StartPosition = FormStartPosition.CenterScreen;
+        ClientSize = new Size(300, 60);
+        ShowInTaskbar = false;
+        lbInfo = new Label();
+        lbInfo.Dock = DockStyle.Fill;
+        lbInfo.TextAlign = ContentAlignment.MiddleCenter;
+        lbInfo.Text = "Chargement du scénario...";
+        Controls.Add(lbInfo);
+        Shown += delegate { evenementAffiche.Set(); };
+    }
+
+    public void setInfoText(string texte)
+    {
+        if (InvokeRequired)
+            BeginInvoke(new MethodInvoker(delegate { lbInfo.Text = texte; }));
+        else
+            lbInfo.Text = texte;
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Position (colonne, ligne) d'un composant dans le tableau de placement.
+/// </summary>
+public struct POINT
+{
+    public int x;
+    public int y;
+}
