@@ -14,6 +14,8 @@ namespace SimulMe.Tests
         {
             if (initialise) return;
             initialise = true;
+            // le programme cherche Ressources/ à côté de l'exécutable ; ici à côté de l'assembly de test
+            Static.rep = AppDomain.CurrentDomain.BaseDirectory;
             Static.initTabTouche();
             Static.genereDicoBitmapIcone();
             Alternative.generateTab();

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace SimulMe.Tests
+{
+    public class ScenarioTests
+    {
+        Plan plan = new Plan();
+
+        Scenario declencheurAlternativeTerminal(out Declencheur dec, out Alternative alt, out Terminal ter)
+        {
+            Scenario scenar = plan.nouveauScenario();
+            dec = new Declencheur(new Point(100, 20), false, plan.parametres.Controls, plan.dessin, plan.tp, plan.fenetre, scenar, 3, 2000, 1);
+            alt = new Alternative(new Point(100, 150), 4, null, plan.parametres.Controls, plan.dessin, plan.tp, plan.fenetre, scenar);
+            ter = new Terminal(new Point(100, 300), plan.parametres.Controls, plan.dessin, plan.tp, plan.fenetre, scenar);
+            scenar.ajouter(dec);
+            scenar.ajouter(alt);
+            scenar.ajouter(ter);
+            return scenar;
+        }
+
+        [Fact]
+        public void unScenarioEnregistreEstReluAvecLesMemesComposantsEtLiens()
+        {
+            Declencheur dec; Alternative alt; Terminal ter;
+            Scenario scenar = declencheurAlternativeTerminal(out dec, out alt, out ter);
+            plan.relier(scenar, dec, alt);
+            plan.relier(scenar, alt, ter);
+            plan.relier(scenar, alt, ter);
+            string fichier = Path.GetTempFileName();
+            scenar.save(fichier, 0, 0);
+
+            Scenario relu = new Scenario(fichier, 0, 0, plan.parametres.Controls, plan.dessin, plan.fenetre, plan.tp, plan.dessin, 700, 1000);
+            string fichier2 = Path.GetTempFileName();
+            relu.save(fichier2, 0, 0);
+
+            string texte = File.ReadAllText(fichier);
+            Assert.Contains("<prioriteInitiale>1</prioriteInitiale>", texte);
+            Assert.Equal(3, texte.Split(new[] { "<indiceComposantOutput>" }, System.StringSplitOptions.None).Length - 1);
+            Assert.Equal(texte, File.ReadAllText(fichier2));
+            Assert.True(relu.check().All(ic => ic.VerificationValide));
+        }
+
+        [Fact]
+        public void laVerificationSignaleLeDeclencheurEtLaSortieManquants()
+        {
+            Declencheur dec; Alternative alt; Terminal ter;
+            Scenario scenar = declencheurAlternativeTerminal(out dec, out alt, out ter);
+            scenar.remove(dec);
+            plan.relier(scenar, alt, ter);
+
+            List<string> erreurs = scenar.check().Where(ic => !ic.VerificationValide).Select(ic => ic.texte).ToList();
+
+            Assert.Contains(Static.dicoInfoCheck[InfoCheck.CodeCheck.pasDeDeclencheur], erreurs);
+            Assert.Contains(Static.dicoInfoCheck[InfoCheck.CodeCheck.pasEntrant], erreurs);
+            Assert.Single(erreurs.Where(e => e == Static.dicoInfoCheck[InfoCheck.CodeCheck.pasSortantOui] || e == Static.dicoInfoCheck[InfoCheck.CodeCheck.pasSortantNon]));
+            Assert.False(scenar.estOk());
+        }
+
+        [Fact]
+        public void redessinerPlaceLesComposantsEnLignes()
+        {
+            Declencheur dec; Alternative alt; Terminal ter;
+            Scenario scenar = declencheurAlternativeTerminal(out dec, out alt, out ter);
+            dec.bouger(500, 400);
+            ter.bouger(20, 20);
+            plan.relier(scenar, dec, alt);
+            plan.relier(scenar, alt, ter);
+
+            scenar.redessiner();
+
+            Assert.True(dec.donneRectangle().Top < alt.donneRectangle().Top);
+            Assert.True(alt.donneRectangle().Top < ter.donneRectangle().Top);
+        }
+    }
+}
