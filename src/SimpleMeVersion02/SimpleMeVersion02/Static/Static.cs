@@ -72,7 +72,7 @@ class Static
         brushFondTransparent = new SolidBrush(Color.Transparent);
         g.FillRectangle(brushFondTransparent, new Rectangle(0, 0, hauteur - 1, largeur - 1));
         brushFondAlternative = new SolidBrush(fondDeclencheur);
-        g.FillPolygon(brushFondAlternative, tabPoints);
+        g.FillPolygon(brushFondAlternative, tabPointBrut);
         g.DrawLines(penBorder, tabPointBrut);
 
         Font f = new Font("Arial", 10);
