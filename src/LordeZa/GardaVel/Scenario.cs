@@ -652,6 +652,7 @@ public class Scenario : AZoneParam {
                 fsp.Refresh();
             }
         }
+        globalWaiting = false;
         finScenario.Invoke();
         InfoAfficheTexte("Terminé !");
         fsp = null;

@@ -97,7 +97,7 @@ public partial class FormParamètres : Form
         setEvenementCompte();
         VisibiliteZoneCompte();
         param.InfoLicenceMajEvent += new ParametreApplication.InfoLicenceMajHandler(majAffichageConnexion);
-        param.CompteVerificationImmediate();
+        Shown += delegate { param.CompteVerificationImmediate(); };
     }
     private void majAffichageConnexion(ParametreApplication.activiteLicence actlic)
     {
