@@ -1,21 +1,35 @@
 using System;
 using System.Drawing;
+using System.Threading;
 using System.Windows.Forms;
 
-public class FormCapture : Form
+/// <summary>
+/// Capture d'écran en plein écran : un clic choisit un point, un cadre tiré choisit une image, le clic droit termine.
+/// </summary>
+public class FormCapture : FormAfficheBitmap
 {
-    public Bitmap bitmapSelectionnee;
-    public Point pointSelectionne;
-}
+    public FormCapture()
+        : base(captureEcran())
+    {
+        bitmapSelectionnee = new Bitmap(1, 1);
+        bChoixFait = false;
+        FormBorderStyle = FormBorderStyle.None;
+        StartPosition = FormStartPosition.Manual;
+        Bounds = new Rectangle(0, 0, bmpFond.Width, bmpFond.Height);
+        TopMost = true;
+        lbInfo.Dock = DockStyle.None;
+        lbInfo.Location = new Point(0, 0);
+        lbInfo.BorderStyle = BorderStyle.FixedSingle;
+        lbInfo.BringToFront();
+    }
 
-public class FormAfficheBitmap : Form
-{
-    public Bitmap bitmapSelectionnee;
-    public FormAfficheBitmap(Bitmap bmp) { }
-}
-
-public class FormEditBitmapcs : Form
-{
-    public Bitmap imageEditee;
-    public FormEditBitmapcs(Bitmap bmp) { }
+    /// <summary>
+    /// L'écran une fois la fenêtre principale cachée et l'écran repeint
+    /// </summary>
+    private static Bitmap captureEcran()
+    {
+        Application.DoEvents();
+        Thread.Sleep(250);
+        return CaptureScreen.GetDesktopImage();
+    }
 }
