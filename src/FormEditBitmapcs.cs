@@ -33,12 +33,12 @@ public class FormEditBitmapcs : Form
     {
         lbInfo = new Label();
         lbInfo.AutoSize = true;
-        lbInfo.MaximumSize = new Size(zoom.width + 20, 0);
+        lbInfo.MaximumSize = new Size(Math.Max(zoom.width, 250), 0);
         lbInfo.BackColor = Color.LightYellow;
         lbInfo.Text = Message.msgEdition.Contenu;
         lbInfo.Location = new Point(0, 0);
         Controls.Add(lbInfo);
-        int haut = lbInfo.PreferredHeight + 5;
+        int haut = lbInfo.GetPreferredSize(lbInfo.MaximumSize).Height + 5;
         pbGrille = new PictureBox();
         pbGrille.Location = new Point(0, haut);
         pbGrille.Size = new Size(zoom.width, zoom.height);
@@ -61,7 +61,7 @@ public class FormEditBitmapcs : Form
         FormBorderStyle = FormBorderStyle.FixedToolWindow;
         StartPosition = FormStartPosition.CenterScreen;
         ShowInTaskbar = false;
-        ClientSize = new Size(vsbGrille.Right, hsbGrille.Bottom);
+        ClientSize = new Size(Math.Max(vsbGrille.Right, lbInfo.MaximumSize.Width), hsbGrille.Bottom);
     }
 
     private void pbGrille_MouseClick(object sender, MouseEventArgs e)

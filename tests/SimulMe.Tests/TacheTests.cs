@@ -165,7 +165,7 @@ namespace SimulMe.Tests
                     Thread.Sleep(100);
                     try { f = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Visible); } catch (InvalidOperationException) { }
                 }
-                Thread.Sleep(400);
+                Thread.Sleep(800);
                 foreach (System.Action<T> etape in etapes)
                 {
                     etape(f);
