@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace SimulMe.Tests
@@ -40,7 +41,9 @@ namespace SimulMe.Tests
             string texte = File.ReadAllText(fichier);
             Assert.Contains("<prioriteInitiale>1</prioriteInitiale>", texte);
             Assert.Equal(3, texte.Split(new[] { "<indiceComposantOutput>" }, System.StringSplitOptions.None).Length - 1);
-            Assert.Equal(texte, File.ReadAllText(fichier2));
+            // un déclencheur immédiat prend l'heure de son chargement
+            string sansHoraire = "<horaireDepart>[^<]*</horaireDepart>";
+            Assert.Equal(Regex.Replace(texte, sansHoraire, ""), Regex.Replace(File.ReadAllText(fichier2), sansHoraire, ""));
             Assert.True(relu.check().All(ic => ic.VerificationValide));
         }
 

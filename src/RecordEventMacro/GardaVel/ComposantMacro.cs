@@ -81,6 +81,7 @@ public class ComposantMacro : AZoneParam {
 				Point position_act = new Point(x, y);
 				Action act = new Action(position_act, timeMs, _colParam, _colPb, _tp, _fInvoke, _scenar);
 				act.loadTache(xmlNav, indiceComposant);
+				act.nom = nom;
 				return act;
 			#endregion
 			case "Alternative":
