@@ -157,6 +157,7 @@ public partial class FPrincipale
         this.btSuivant.Click += new EventHandler(btSuivant_Click);
         this.btFermerAssistant = new ButtonClose("X", 8, 22, 20, 369, 3);
         this.btFermerAssistant.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+        this.btFermerAssistant.Font = Static.policeTexte;
         this.btFermerAssistant.Click += new EventHandler(btFermerAssistant_Click);
         this.pnlAssistant.Controls.Add(this.btFermerAssistant);
         this.pnlAssistant.Controls.Add(this.lblTitreAssistant);

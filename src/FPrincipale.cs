@@ -207,7 +207,11 @@ public partial class FPrincipale : Form
                 clickComposant((ZoneGraphique)co.zoneGraphique, co.coordonneesClick);
         }
         else if (obj is ComposantMacro)
+        {
             selectionner((ComposantMacro)obj);
+            if (obj is Action)
+                messageTache((Action)obj);
+        }
     }
 
     // click sur le fond de la zone de dessin (coordonnées du dessin)
