@@ -59,7 +59,7 @@ namespace SimulMe.Tests
 
             Assert.Contains(Static.dicoInfoCheck[InfoCheck.CodeCheck.pasDeDeclencheur], erreurs);
             Assert.Contains(Static.dicoInfoCheck[InfoCheck.CodeCheck.pasEntrant], erreurs);
-            Assert.Single(erreurs.Where(e => e == Static.dicoInfoCheck[InfoCheck.CodeCheck.pasSortantOui] || e == Static.dicoInfoCheck[InfoCheck.CodeCheck.pasSortantNon]));
+            Assert.Single(erreurs, e => e == Static.dicoInfoCheck[InfoCheck.CodeCheck.pasSortantOui] || e == Static.dicoInfoCheck[InfoCheck.CodeCheck.pasSortantNon]);
             Assert.False(scenar.estOk());
         }
 
