@@ -717,6 +717,9 @@ public partial class FPrincipale : Form
 
     private void messageTache(Action action)
     {
+        // l'action a pu quitter le panneau avant que l'ordre n'arrive
+        if (!action.contexteDrawn)
+            return;
         if (action.NbTâches == 0)
         {
             afficherMessage(Message.msgActionVide);
