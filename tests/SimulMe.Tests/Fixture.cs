@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 
 namespace SimulMe.Tests
@@ -12,6 +13,14 @@ namespace SimulMe.Tests
 
         public static void init()
         {
+            // les paramètres lus par le programme sont ceux des tests, et le client de licence vise cette machine
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "SimulMe.Tests.config"));
+            string parametres = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SimulMe", "parametres.txt");
+            if (!File.Exists(parametres))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(parametres));
+                File.WriteAllText(parametres, "adresseServeurLicence=127.0.0.1:1\n");
+            }
             if (initialise) return;
             initialise = true;
             // le programme cherche Ressources/ à côté de l'exécutable ; ici à côté de l'assembly de test
