@@ -48,6 +48,7 @@ public partial class FPrincipale : Form
     private Transition transitionEnConstruction = null;
     private ComposantMacro composantEnMouvement = null;
     internal AZoneParam actuel = null;
+    private int nbTâchesAffichées = 0;
     private bool modeCouleur = false;
     private Point memoScrollParametres = new Point(0, 0);
 
@@ -161,6 +162,13 @@ public partial class FPrincipale : Form
             case CodeOrdre.contexteDrawn:
                 if (actuel != null)
                     actuel.drawLegende(lblLegende);
+                // le panneau d'une action est redessiné après l'ajout d'une tâche
+                if (actuel is Action)
+                {
+                    if (((Action)actuel).NbTâches > nbTâchesAffichées)
+                        afficherMessage(Message.msgActionTâcheAjoutée);
+                    nbTâchesAffichées = ((Action)actuel).NbTâches;
+                }
                 break;
             case CodeOrdre.memoScroll:
                 memoScrollParametres = new Point(-pnlParametres.AutoScrollPosition.X, -pnlParametres.AutoScrollPosition.Y);
@@ -335,6 +343,8 @@ public partial class FPrincipale : Form
         if (actuel != null && actuel != zp)
             actuel.leaveContexte();
         actuel = zp;
+        if (zp is Action)
+            nbTâchesAffichées = ((Action)zp).NbTâches;
         zp.drawContexte();
         zp.drawLegende(lblLegende);
     }

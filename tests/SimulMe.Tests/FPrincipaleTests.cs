@@ -287,6 +287,12 @@ namespace SimulMe.Tests
 
                 inserer<Alternative>(g, g.tsbAlternative, 100, 100);
                 Assert.Equal(Message.msgAlternativeInsérée.Contenu, g.lblTexteAssistant.Text);
+
+                Action action = inserer<Action>(g, g.tsbAction, 300, 100);
+                Static.listeOrdre.ajouter(new Ordre(CodeOrdre.click, action));
+                attendre(() => { pomper(10); return g.pnlParametres.Controls.ContainsKey("bAjouter"); });
+                ((Button)g.pnlParametres.Controls["bAjouter"]).PerformClick();
+                attendre(() => { pomper(10); return g.lblTitreAssistant.Text == Message.msgActionTâcheAjoutée.Titre; });
             }
             finally
             {
