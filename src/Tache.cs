@@ -39,15 +39,8 @@ class Tache : AZoneParam
     private const byte VK_SHIFT = 0x10;
     private const byte VK_CONTROL = 0x11;
     private const byte VK_MENU = 0x12;
-    private const int WM_KEYDOWN = 0x100;
-    private const int WM_KEYUP = 0x101;
     private const int WM_SYSKEYDOWN = 0x104;
     private const int WM_SYSKEYUP = 0x105;
-    private const int WM_MOUSEMOVE = 0x200;
-    private const int WM_LBUTTONDOWN = 0x201;
-    private const int WM_LBUTTONUP = 0x202;
-    private const int WM_RBUTTONDOWN = 0x204;
-    private const int WM_RBUTTONUP = 0x205;
     private static int delaiRechercheImage = 250;
     private static int delaiEntreTouches = 30;
 
@@ -390,7 +383,7 @@ class Tache : AZoneParam
             cbListeSéquence.DropDownStyle = ComboBoxStyle.DropDownList;
             cbListeSéquence.Width = widthName + 50;
             foreach (Hook.EvenementHook ev in sequence)
-                if (ev.message != WM_MOUSEMOVE)
+                if (ev.message != Hook.WM_MOUSEMOVE)
                     cbListeSéquence.Items.Add(donneLibelle(ev));
             if (cbListeSéquence.Items.Count > 0)
                 cbListeSéquence.SelectedIndex = 0;
@@ -403,10 +396,10 @@ class Tache : AZoneParam
     {
         switch (ev.message)
         {
-            case WM_LBUTTONDOWN: return "Clic gauche appuyé (" + ev.pt.X + ", " + ev.pt.Y + ")";
-            case WM_LBUTTONUP: return "Clic gauche relâché (" + ev.pt.X + ", " + ev.pt.Y + ")";
-            case WM_RBUTTONDOWN: return "Clic droit appuyé (" + ev.pt.X + ", " + ev.pt.Y + ")";
-            case WM_RBUTTONUP: return "Clic droit relâché (" + ev.pt.X + ", " + ev.pt.Y + ")";
+            case Hook.WM_LBUTTONDOWN: return "Clic gauche appuyé (" + ev.pt.X + ", " + ev.pt.Y + ")";
+            case Hook.WM_LBUTTONUP: return "Clic gauche relâché (" + ev.pt.X + ", " + ev.pt.Y + ")";
+            case Hook.WM_RBUTTONDOWN: return "Clic droit appuyé (" + ev.pt.X + ", " + ev.pt.Y + ")";
+            case Hook.WM_RBUTTONUP: return "Clic droit relâché (" + ev.pt.X + ", " + ev.pt.Y + ")";
         }
         string touche;
         if (!Static.dicoCodeTouche.TryGetValue(ev.touche, out touche))
@@ -670,7 +663,7 @@ class Tache : AZoneParam
             Hook.EvenementHook ev = sequence[i];
             if (ev.delai > 0)
                 scenar.attendreDuree(ev.delai);
-            bool estTouche = ev.message == WM_KEYDOWN || ev.message == WM_KEYUP || ev.message == WM_SYSKEYDOWN || ev.message == WM_SYSKEYUP;
+            bool estTouche = ev.message == Hook.WM_KEYDOWN || ev.message == Hook.WM_KEYUP || ev.message == WM_SYSKEYDOWN || ev.message == WM_SYSKEYUP;
             if ((estTouche && type == typeTache.envoiSuiteSouris) || (!estTouche && type == typeTache.envoiSuiteTouche))
                 continue;
             if (estTouche)
@@ -684,10 +677,10 @@ class Tache : AZoneParam
             SetCursorPos(ev.pt.X, ev.pt.Y);
             switch (ev.message)
             {
-                case WM_LBUTTONDOWN: mouse_event(MouseCommand.MOUSEEVENTF_LEFTDOWN, 0, 0, 0, 0); break;
-                case WM_LBUTTONUP: mouse_event(MouseCommand.MOUSEEVENTF_LEFTUP, 0, 0, 0, 0); break;
-                case WM_RBUTTONDOWN: mouse_event(MouseCommand.MOUSEEVENTF_RIGHTDOWN, 0, 0, 0, 0); break;
-                case WM_RBUTTONUP: mouse_event(MouseCommand.MOUSEEVENTF_RIGHTUP, 0, 0, 0, 0); break;
+                case Hook.WM_LBUTTONDOWN: mouse_event(MouseCommand.MOUSEEVENTF_LEFTDOWN, 0, 0, 0, 0); break;
+                case Hook.WM_LBUTTONUP: mouse_event(MouseCommand.MOUSEEVENTF_LEFTUP, 0, 0, 0, 0); break;
+                case Hook.WM_RBUTTONDOWN: mouse_event(MouseCommand.MOUSEEVENTF_RIGHTDOWN, 0, 0, 0, 0); break;
+                case Hook.WM_RBUTTONUP: mouse_event(MouseCommand.MOUSEEVENTF_RIGHTUP, 0, 0, 0, 0); break;
             }
         }
     }
