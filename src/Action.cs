@@ -399,17 +399,17 @@ namespace GardaVel
         private void bElementBas_Click(object sender, System.EventArgs e)
         {
             int indice = ((ListView)(object)colParam["lvListe"]).SelectedIndices[0];
-            if (indice < listeTache.Count)
+            if (indice < listeTache.Count - 1)
             {
                 listeTache[indice].leaveContexte();
                 indiceUpPosition(indice);
-                selectIndiceDansLView(indice);
+                selectIndiceDansLView(indice + 1);
                 reDraw();
                 reloadContexteCrt();
                 makeOutputRedrawLinkability();
                 moveLinkabillity();
                 recalculePositionClickOutput();
-                selectIndiceDansLView(indice);
+                selectIndiceDansLView(indice + 1);
             }
         }
 

@@ -95,6 +95,8 @@ public partial class FPrincipale : Form
 
     private void FPrincipale_Shown(object sender, EventArgs e)
     {
+        // une seule fois : Mono relance Shown à chaque fois que la fenêtre est remontrée
+        Shown -= FPrincipale_Shown;
         if (Static.Parametre.bDemarrerAutoScenario && File.Exists(Static.Parametre.scenarioProchaineDemarrage))
         {
             ouvrir(Static.Parametre.scenarioProchaineDemarrage);
@@ -182,6 +184,9 @@ public partial class FPrincipale : Form
             case CodeOrdre.changementTacheAction:
                 messageTache((Action)ordre.objOrdre);
                 break;
+            case CodeOrdre.choixTache:
+                messageChoixTache((string)ordre.objOrdre);
+                break;
             case CodeOrdre.debutCapture:
                 afficherMessage(Message.msgDebutCapture, Message.msgCapture);
                 break;
@@ -245,6 +250,7 @@ public partial class FPrincipale : Form
         scenario.setCodeSelection(false);
         afficherContexte(scenario);
         messageOptions();
+        cc.Refresh();
     }
 
     // click sur une sortie ou une entrée d'un composant (coordonnées dans le composant) en mode transition
@@ -336,6 +342,7 @@ public partial class FPrincipale : Form
         scenario.setCodeSelection(false, cm);
         cm.selectionne = true;
         afficherContexte(cm);
+        cc.Refresh();
     }
 
     private void afficherContexte(AZoneParam zp)
@@ -654,6 +661,7 @@ public partial class FPrincipale : Form
     {
         FormParamètres f = new FormParamètres(Static.Parametre);
         f.ShowDialog(this);
+        Static.Parametre.save();
     }
 
     private void tsbAssistant_Click(object sender, EventArgs e)
@@ -741,17 +749,42 @@ public partial class FPrincipale : Form
             afficherMessage(Message.msgActionPAsVide);
             return;
         }
+        // le détail de chaque ligne de "Vous pouvez :", dans l'ordre du message
+        Message[] suiteCoordonnees = { Message.msgActionsubStringEnregistrerCoordonnées, Message.msgActionsubStringCapturerCoordonnées, Message.msgActionsubStringChangerModeClick, Message.msgActionsubStringSiSourisClick, Message.msgActionsubStringActionOuSequence };
+        Message[] suiteImage = { Message.msgActionsubStringChangerImage, Message.msgActionsubStringEditerZoneRecherchée, Message.msgActionsubStringChangerModeClick, Message.msgActionsubStringSiSourisClick, Message.msgActionsubStringActionOuSequence };
+        Message[] suiteSaisie = { Message.msgActionsubStringClavierOrigineSaisie, Message.msgActionsubStringPeriphériqueUtilisé, Message.msgActionsubStringActionOuSequence };
+        Message[] suiteSequence = { Message.msgActionsubStringEnregistrerSequence, Message.msgActionsubStringChangerPeriphériqueOrigine, Message.msgActionsubStringActionOuSequence };
+        if (tache.sequenceEnregistrée)
+        {
+            afficherMessage(Message.msgActionenvoiSuiteToucheEnregistrée, suiteSequence);
+            return;
+        }
         switch (tache.type)
         {
-            case Tache.typeTache.clickAbsolu: afficherMessage(Message.msgActionclickAbsolu); break;
-            case Tache.typeTache.positionneAbsolu: afficherMessage(Message.msgActionpositionneAbsolu); break;
-            case Tache.typeTache.clickImage: afficherMessage(Message.msgActionclickImage); break;
-            case Tache.typeTache.positionneImage: afficherMessage(Message.msgActionpositionneImage); break;
-            case Tache.typeTache.saisiTexte: afficherMessage(Message.msgActionsaisiTexte); break;
-            case Tache.typeTache.saisiCompteur: afficherMessage(Message.msgActionsaisiCompteur); break;
-            case Tache.typeTache.envoiSuiteClavierSouris: afficherMessage(Message.msgActionenvoiSuiteClavierSouris); break;
-            case Tache.typeTache.envoiSuiteSouris: afficherMessage(Message.msgActionenvoiSuiteSouris); break;
-            case Tache.typeTache.envoiSuiteTouche: afficherMessage(Message.msgActionenvoiSuiteTouche); break;
+            case Tache.typeTache.clickAbsolu: afficherMessage(Message.msgActionclickAbsolu, suiteCoordonnees); break;
+            case Tache.typeTache.positionneAbsolu: afficherMessage(Message.msgActionpositionneAbsolu, suiteCoordonnees); break;
+            case Tache.typeTache.clickImage: afficherMessage(Message.msgActionclickImage, suiteImage); break;
+            case Tache.typeTache.positionneImage: afficherMessage(Message.msgActionpositionneImage, suiteImage); break;
+            case Tache.typeTache.saisiTexte: afficherMessage(Message.msgActionsaisiTexte, suiteSaisie); break;
+            case Tache.typeTache.saisiCompteur: afficherMessage(Message.msgActionsaisiCompteur, suiteSaisie); break;
+            case Tache.typeTache.envoiSuiteClavierSouris: afficherMessage(Message.msgActionenvoiSuiteClavierSouris, suiteSequence); break;
+            case Tache.typeTache.envoiSuiteSouris: afficherMessage(Message.msgActionenvoiSuiteSouris, suiteSequence); break;
+            case Tache.typeTache.envoiSuiteTouche: afficherMessage(Message.msgActionenvoiSuiteTouche, suiteSequence); break;
+        }
+    }
+
+    // le message du choix fait dans le panneau d'une tâche (nom du contrôle choisi)
+    private void messageChoixTache(string choix)
+    {
+        switch (choix)
+        {
+            case "rbUnique": afficherMessage(Message.msgClicUnique); break;
+            case "rbSequence": afficherMessage(Message.msgclicSequence, Message.msgActionModeSequence); break;
+            case "rbSouris": afficherMessage(Message.msgclicSouris, Message.msgActionSourisChoisie); break;
+            case "rbSeqClavierSouris":
+            case "rbSeqSouris":
+            case "rbSeqClavier": afficherMessage(Message.msgActionCliquerEnregistrer); break;
+            case "bAjouterS": afficherMessage(Message.msgActionCliquerEnregistrerDebut); break;
         }
     }
 

@@ -22,14 +22,14 @@ public class FormAfficheBitmap : Form
 
     public FormAfficheBitmap(Bitmap bmp)
     {
-        bmpFond = bmp;
+        bmpFond = new Bitmap(bmp); // au format 32 bits, que Clone sait découper
         bitmapSelectionnee = new Bitmap(bmp);
         pointSelectionne = new Point(bmp.Width / 2, bmp.Height / 2);
         bChoixFait = true;
         InitializeComponent();
         Text = Message.msgCapture.Titre;
         Rectangle ecran = Screen.PrimaryScreen.WorkingArea;
-        ClientSize = new Size(Math.Min(bmp.Width + 20, ecran.Width - 40), Math.Min(bmp.Height + lbInfo.Height + 20, ecran.Height - 40));
+        ClientSize = new Size(Math.Min(Math.Max(bmp.Width, lbInfo.PreferredWidth) + 20, ecran.Width - 40), Math.Min(bmp.Height + lbInfo.Height + 20, ecran.Height - 40));
     }
 
     private void InitializeComponent()

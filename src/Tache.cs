@@ -97,6 +97,11 @@ class Tache : AZoneParam
         bClick = t == typeTache.clickAbsolu || t == typeTache.clickImage;
     }
 
+    internal bool sequenceEnregistrée
+    {
+        get { return bSequence && sequence.Count > 0; }
+    }
+
     private bool imageDefinie
     {
         get { return bmpARechercher.Width > 1 && bmpARechercher.Height > 1; }
@@ -433,6 +438,7 @@ class Tache : AZoneParam
             case "rbImageExacteNon": analyseFormeExact = false; break;
         }
         majTache();
+        Static.listeOrdre.ajouter(new Ordre(CodeOrdre.choixTache, rb.Name));
     }
 
     private void majTache()
@@ -523,6 +529,7 @@ class Tache : AZoneParam
         Hook hook = new Hook(mode);
         FormStopRecording f = new FormStopRecording();
         f.hook = hook;
+        Static.listeOrdre.ajouter(new Ordre(CodeOrdre.choixTache, "bAjouterS"));
         if (f.ShowDialog() == DialogResult.OK)
             sequence = new List<Hook.EvenementHook>(hook.sequence);
         hook.dispose();

@@ -15,9 +15,16 @@ public class NumericUpDownTiming : NumericUpDown
         mode = _mode;
     }
 
+    /// <summary> Une valeur hors des bornes y est ramenée. </summary>
+    public new decimal Value
+    {
+        get { return base.Value; }
+        set { base.Value = Math.Max(Minimum, Math.Min(Maximum, value)); }
+    }
+
     public void setTiming(decimal millisecondes)
     {
-        Value = Math.Max(Minimum, Math.Min(Maximum, millisecondes));
+        Value = millisecondes;
     }
 
     public int donneMillisecond()

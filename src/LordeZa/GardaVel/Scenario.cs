@@ -393,6 +393,7 @@ public class Scenario : AZoneParam {
         if (listeZoneGraphique.Contains(cm)) {
             listeZoneGraphique.Remove(cm);
             cm.remove(this);
+            clearTransitionPbm();
         }
     }
 
