@@ -81,8 +81,8 @@ public class FormAfficheBitmap : Form
             return;
         }
         if (!bSelectionEnCours) return;
-        bSelectionEnCours = false;
         pbFond_MouseMove(sender, e);
+        bSelectionEnCours = false;
         if (rectSelection.Width > 2 && rectSelection.Height > 2)
         {
             bitmapSelectionnee = bmpFond.Clone(rectSelection, PixelFormat.Format32bppArgb);

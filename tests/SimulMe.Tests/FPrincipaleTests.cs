@@ -176,6 +176,27 @@ namespace SimulMe.Tests
             f.tsbJouer.PerformClick();
             attendreFinLecture(f);
             Assert.Equal(new Point(0, 0), Cursor.Position);
+
+            // démarrer avec ce scénario : il est ouvert et joué une fois, puis la fenêtre revient avec son titre
+            ParametreApplication param = ParametreApplication.charger();
+            param.bDemarrerAutoScenario = true;
+            param.scenarioProchaineDemarrage = fichier;
+            param.save();
+            try
+            {
+                f.Dispose();
+                Tache.SetCursorPos(300, 250);
+                f = fenetre();
+                attendre(() => { pomper(10); return !f.Visible; });
+                attendreFinLecture(f);
+                Assert.Equal(new Point(0, 0), Cursor.Position);
+                Assert.EndsWith("fprincipale-test.scn", f.Text);
+            }
+            finally
+            {
+                param.bDemarrerAutoScenario = false;
+                param.save();
+            }
         }
 
         [Fact]
@@ -211,6 +232,26 @@ namespace SimulMe.Tests
             Assert.Equal(new Point(400, 200), new Point(r.X + r.Width / 2, r.Y + r.Height / 2));
             Assert.True(Rectangle.Inflate(r, 3, 3).Contains(tr.donneCoordonneesArrivee()));
 
+            // les paramètres d'une transition, d'un déclencheur qui recommence, d'une alternative selon une durée
+            Static.listeOrdre.ajouter(new Ordre(CodeOrdre.click, tr));
+            pomper(150);
+            ((NumericUpDownTiming)f.pnlParametres.Controls["nupTiming"]).Value = 2500;
+            Static.listeOrdre.ajouter(new Ordre(CodeOrdre.click, dec));
+            pomper(150);
+            ((RadioButton)f.pnlParametres.Controls.Find("rbRepetitionOui", true)[0]).Checked = true;
+            ((NumericUpDownTiming)f.pnlParametres.Controls["nupTiming"]).Value = 3000;
+            Static.listeOrdre.ajouter(new Ordre(CodeOrdre.click, alt));
+            pomper(150);
+            ((RadioButton)f.pnlParametres.Controls.Find("rbPassageDuréeExecution", true)[0]).PerformClick();
+            ((RadioButton)f.pnlParametres.Controls.Find("rbDureeDernierPassage", true)[0]).PerformClick();
+            ((NumericUpDownTiming)f.pnlParametres.Controls["nupTiming"]).Value = 4200;
+            string fichier = Path.GetTempFileName();
+            f.scenario.save(fichier, 0, 0);
+            string texte = File.ReadAllText(fichier);
+            Assert.Contains("<timingMs>2500</timingMs>", texte);
+            Assert.Contains("<timingRepetition>3000</timingRepetition>", texte);
+            Assert.Contains("<_dureeMillisecond>4200</_dureeMillisecond>", texte);
+
             Static.listeOrdre.ajouter(new Ordre(CodeOrdre.click, ter2));
             pomper(150);
             f.tsbSupprimer.PerformClick();
@@ -223,6 +264,15 @@ namespace SimulMe.Tests
             Assert.Equal(attendu, erreurs(f.scenario).OrderBy(e => e));
             List<string> enRouge = f.pnlParametres.Controls.Cast<Control>().Where(c => c.ForeColor == Color.Red).Select(c => c.Text).ToList();
             Assert.True(attendu.All(enRouge.Contains));
+
+            // les transitions partent avec les composants qu'elles reliaient
+            foreach (ZoneGraphique zg in new ZoneGraphique[] { dec, act, alt, ter })
+            {
+                Static.listeOrdre.ajouter(new Ordre(CodeOrdre.click, zg));
+                pomper(150);
+                f.tsbSupprimer.PerformClick();
+            }
+            Assert.True(f.scenario.isEmpty());
         }
 
         [Fact]
@@ -293,6 +343,19 @@ namespace SimulMe.Tests
                 attendre(() => { pomper(10); return g.pnlParametres.Controls.ContainsKey("bAjouter"); });
                 ((Button)g.pnlParametres.Controls["bAjouter"]).PerformClick();
                 attendre(() => { pomper(10); return g.lblTitreAssistant.Text == Message.msgActionTâcheAjoutée.Titre; });
+
+                // la tâche clique sur des coordonnées : "Suivant" détaille chaque ligne de son message et fait clignoter son contrôle
+                Static.listeOrdre.ajouter(new Ordre(CodeOrdre.click, action));
+                attendre(() => { pomper(10); return g.lblTitreAssistant.Text == Message.msgActionclickAbsolu.Titre; });
+                foreach (string nom in new[] { "btEnregistrementClick", "btCapture", "pnlChoix", "pnlClick", "pnlMode" })
+                {
+                    g.btSuivant.PerformClick();
+                    Assert.Equal(nom, ((Control)g.objetClignotant).Name);
+                }
+                Assert.False(g.btSuivant.Visible);
+                ((RadioButton)g.pnlParametres.Controls.Find("rbSequence", true)[0]).Checked = true;
+                attendre(() => { pomper(10); return g.lblTitreAssistant.Text == Message.msgclicSequence.Titre; });
+                Assert.Equal("pnlTypeEnregistrement", ((Control)g.objetClignotant).Name);
             }
             finally
             {

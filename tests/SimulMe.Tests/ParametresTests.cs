@@ -51,37 +51,41 @@ namespace SimulMe.Tests
         }
 
         [Fact]
-        public void lesChoixDuFormulaireSontRetrouvesApresEnregistrementEtRelecture()
+        public void lesChoixDuFormulaireSontRetrouvesAuDemarrageSuivant()
         {
             string scn = Path.Combine(rep, "matin.scn");
-            File.WriteAllText(scn, "");
-            ParametreApplication param = Static.Parametre;
-            FormParamètres f = new FormParamètres(param);
-            f.Show();
-            trouve<ListControl>(f, "cbTypeAction").SelectedIndex = 2;
-            TabPage raccourcis = trouve<TabPage>(f, "tbDémarrage");
-            Assert.Contains(raccourcis.Controls.OfType<Label>(), l => l.Text == "Ctrl Gauche + F11");
-            foreach (CheckBox cb in raccourcis.Controls.OfType<CheckBox>())
-                if (cb.Checked || cb.Text == "Ctrl Droite" || cb.Text == "F5")
-                    clic(cb);
-            Assert.Contains(raccourcis.Controls.OfType<Label>(), l => l.Text == "Ctrl Droite + F5");
-            trouve<CheckBox>(f, "cbProposerAssistant").Checked = false;
-            trouve<CheckBox>(f, "cbFermerAvecFenetrePrincipale").Checked = false;
-            trouve<CheckBox>(f, "cbDémarrerScenario").Checked = true;
-            trouve<ListControl>(f, "cbListeScénario").SelectedIndex = 0;
+            File.Copy(Static.listeNomDeFichierPreconçu[0], scn, true); // vierge : ouvert au démarrage, non joué
+            Static.Parametre.save(); // la fenêtre principale relit ces paramètres
+            FPrincipale fp = FPrincipaleTests.fenetre();
+            Assert.True(fp.pnlAssistant.Visible);
+            FormParamètres f = null;
+            TacheTests.pilote<FormParamètres>(d => d.Invoke((MethodInvoker)(() =>
+            {
+                f = d;
+                trouve<ListControl>(f, "cbTypeAction").SelectedIndex = 2;
+                foreach (CheckBox cb in trouve<TabPage>(f, "tbDémarrage").Controls.OfType<CheckBox>())
+                    if (cb.Checked || cb.Text == "Ctrl Droite" || cb.Text == "F5")
+                        clic(cb);
+                trouve<CheckBox>(f, "cbProposerAssistant").Checked = false;
+                trouve<CheckBox>(f, "cbFermerAvecFenetrePrincipale").Checked = false;
+                trouve<CheckBox>(f, "cbDémarrerScenario").Checked = true;
+                trouve<ListControl>(f, "cbListeScénario").SelectedIndex = 0;
+            })), d => d.Invoke((MethodInvoker)d.Close));
+            fp.tsbParametres.PerformClick();
+            fp.Dispose();
+            Assert.Contains(trouve<TabPage>(f, "tbDémarrage").Controls.OfType<Label>(), l => l.Text == "Ctrl Droite + F5");
             // rien n'écoute : le statut le dit
-            Assert.True(attendre(() => trouve<Label>(f, "lbLicenseAcquise").Text == "Connection impossible"));
-            Assert.False(param.testConnection());
-            f.Close();
-            param.save();
+            Assert.Equal("Connection impossible", trouve<Label>(f, "lbLicenseAcquise").Text);
 
-            ParametreApplication relu = ParametreApplication.charger();
+            FPrincipale suivante = FPrincipaleTests.fenetre();
+            bool assistant = suivante.pnlAssistant.Visible;
+            ParametreApplication relu = Static.Parametre;
+            suivante.Dispose();
             File.Delete(Path.Combine(config, "SimulMe", "parametres.txt"));
+            Assert.False(assistant);
             Assert.Equal("Ctrl Droite + F5", relu.donneTexteSequence(relu.titreJouerScenario));
-            Assert.Equal(param.donnelistJouerScenario(), relu.donnelistJouerScenario());
             Assert.Equal("Ctrl Gauche + F12", relu.donneTexteSequence(relu.titreStopperScenario));
             Assert.Equal(rep, relu.repertoireSvg);
-            Assert.False(relu.bProposerAssistantDemarrage);
             Assert.False(relu.bFermerAvecFenetrePrincipale);
             Assert.True(relu.bDemarrerAutoScenario);
             Assert.Equal(scn, relu.scenarioProchaineDemarrage);

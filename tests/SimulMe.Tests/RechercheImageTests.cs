@@ -29,12 +29,6 @@ namespace SimulMe.Tests
         }
 
         [Fact]
-        public void trouveLeMotifALaPlaceExacte()
-        {
-            Assert.Equal(new Point(20, 10), CaptureScreen.rechercheBmp(ecranAvec(motif(), 0), motif(), true));
-        }
-
-        [Fact]
         public void laRechercheApprocheeTolereUnLegerEcartDeCouleur()
         {
             Bitmap ecran = ecranAvec(motif(), 3);

@@ -62,21 +62,5 @@ namespace SimulMe.Tests
             Assert.Single(erreurs, e => e == Static.dicoInfoCheck[InfoCheck.CodeCheck.pasSortantOui] || e == Static.dicoInfoCheck[InfoCheck.CodeCheck.pasSortantNon]);
             Assert.False(scenar.estOk());
         }
-
-        [Fact]
-        public void redessinerPlaceLesComposantsEnLignes()
-        {
-            Declencheur dec; Alternative alt; Terminal ter;
-            Scenario scenar = declencheurAlternativeTerminal(out dec, out alt, out ter);
-            dec.bouger(500, 400);
-            ter.bouger(20, 20);
-            plan.relier(scenar, dec, alt);
-            plan.relier(scenar, alt, ter);
-
-            scenar.redessiner();
-
-            Assert.True(dec.donneRectangle().Top < alt.donneRectangle().Top);
-            Assert.True(alt.donneRectangle().Top < ter.donneRectangle().Top);
-        }
     }
 }

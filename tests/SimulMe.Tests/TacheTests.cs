@@ -155,7 +155,7 @@ namespace SimulMe.Tests
         }
 
         /// <summary> Joue les étapes sur un autre thread dès que la fenêtre du type donné est affichée (pendant son ShowDialog). </summary>
-        static void pilote<T>(params System.Action<T>[] etapes) where T : Form
+        internal static void pilote<T>(params System.Action<T>[] etapes) where T : Form
         {
             new Thread(() =>
             {
@@ -217,6 +217,30 @@ namespace SimulMe.Tests
             Assert.Equal(Tache.typeTache.clickImage, tch.type);
             joue();
             Assert.Equal(new[] { "clic " + (coin + new Size(10, 7)) }, recus());
+
+            // une petite image d'un fichier : un cadre tiré puis le clic droit la prennent
+            Bitmap petite = new Bitmap(80, 60);
+            using (Graphics g = Graphics.FromImage(petite))
+            {
+                g.Clear(Color.White);
+                g.FillRectangle(Brushes.Red, 20, 15, 30, 25);
+            }
+            FormAfficheBitmap fab = new FormAfficheBitmap(new Bitmap(enregistrePng(petite)));
+            Point image = Point.Empty;
+            pilote<FormAfficheBitmap>(f =>
+            {
+                image = (Point)f.Invoke(new Func<Point>(() => f.Controls.OfType<Panel>().First().Controls[0].PointToScreen(Point.Empty)));
+                Tache.SetCursorPos(image.X + 10, image.Y + 10);
+                Tache.mouse_event(MouseCommand.MOUSEEVENTF_LEFTDOWN, 0, 0, 0, 0);
+                Tache.SetCursorPos(image.X + 30, image.Y + 25);
+                Tache.SetCursorPos(image.X + 50, image.Y + 40);
+                Tache.mouse_event(MouseCommand.MOUSEEVENTF_LEFTUP, 0, 0, 0, 0);
+            }, f => clic(image + new Size(50, 40), true), f => { if (f.Visible) f.Invoke(new MethodInvoker(f.Close)); });
+            fab.ShowDialog();
+            Assert.Equal(DialogResult.OK, fab.DialogResult);
+            Assert.Equal(new Size(40, 30), fab.bitmapSelectionnee.Size);
+            Assert.Equal(Color.Red.ToArgb(), fab.bitmapSelectionnee.GetPixel(25, 15).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), fab.bitmapSelectionnee.GetPixel(5, 2).ToArgb());
         }
 
         [Fact]
@@ -276,6 +300,13 @@ namespace SimulMe.Tests
                 if (c.Length == 1 && c[0] == "rbClavier")
                     trouve("tbChoix").Text = "a<b & \"c\" ";
             }
+            // "B" deux fois sur la première tâche : elle devient la troisième, toujours sélectionnée
+            ((ListView)trouve("lvListe")).SelectedIndices.Add(0);
+            Tache premiere = action.TacheAct;
+            appuie("bElementBas");
+            appuie("bElementBas");
+            Assert.Same(premiere, action.TacheAct);
+            Assert.Equal(2, ((ListView)trouve("lvListe")).SelectedIndices[0]);
             string fichier = Path.GetTempFileName();
             scenar.save(fichier, 0, 0);
             // des coordonnées, une image et une séquence dans chaque tâche
@@ -294,6 +325,7 @@ namespace SimulMe.Tests
 
             foreach (Tache.typeTache t in Enum.GetValues(typeof(Tache.typeTache)))
                 Assert.Contains("<type>" + t + "</type>", texte);
+            Assert.True(texte.IndexOf("<type>clickImage</type>") < texte.IndexOf("<type>clickAbsolu</type>"));
             Assert.Contains("<texte>a&lt;b &amp; &quot;c&quot; </texte>", texte);
             // (le nom d'une action n'est pas relu : ComposantMacro.loadXmlComposant ne le reprend pas)
             Assert.Equal(sansNomAction(texte), sansNomAction(File.ReadAllText(fichier2)));
