@@ -177,16 +177,19 @@ namespace SimulMe.Tests
         /// <summary> Capture d'écran d'une tâche : un clic choisit des coordonnées, un cadre choisit une image, le clic droit termine. </summary>
         void capture(string bouton, Point depart, Point arrivee)
         {
-            pilote<FormCapture>(f =>
-            {
-                Tache.SetCursorPos(depart.X, depart.Y);
-                Tache.mouse_event(MouseCommand.MOUSEEVENTF_LEFTDOWN, 0, 0, 0, 0);
-                Tache.SetCursorPos((depart.X + arrivee.X) / 2, (depart.Y + arrivee.Y) / 2);
-                Tache.SetCursorPos(arrivee.X, arrivee.Y);
-                Tache.mouse_event(MouseCommand.MOUSEEVENTF_LEFTUP, 0, 0, 0, 0);
-            }, f => clic(arrivee, true));
+            pilote<FormCapture>(f => tire(depart, arrivee), f => clic(arrivee, true));
             appuie(bouton);
             pompe(300);
+        }
+
+        /// <summary> Un cadre tiré bouton gauche enfoncé, de depart à arrivee. </summary>
+        static void tire(Point depart, Point arrivee)
+        {
+            Tache.SetCursorPos(depart.X, depart.Y);
+            Tache.mouse_event(MouseCommand.MOUSEEVENTF_LEFTDOWN, 0, 0, 0, 0);
+            Tache.SetCursorPos((depart.X + arrivee.X) / 2, (depart.Y + arrivee.Y) / 2);
+            Tache.SetCursorPos(arrivee.X, arrivee.Y);
+            Tache.mouse_event(MouseCommand.MOUSEEVENTF_LEFTUP, 0, 0, 0, 0);
         }
 
         [Fact]
@@ -230,11 +233,7 @@ namespace SimulMe.Tests
             pilote<FormAfficheBitmap>(f =>
             {
                 image = (Point)f.Invoke(new Func<Point>(() => f.Controls.OfType<Panel>().First().Controls[0].PointToScreen(Point.Empty)));
-                Tache.SetCursorPos(image.X + 10, image.Y + 10);
-                Tache.mouse_event(MouseCommand.MOUSEEVENTF_LEFTDOWN, 0, 0, 0, 0);
-                Tache.SetCursorPos(image.X + 30, image.Y + 25);
-                Tache.SetCursorPos(image.X + 50, image.Y + 40);
-                Tache.mouse_event(MouseCommand.MOUSEEVENTF_LEFTUP, 0, 0, 0, 0);
+                tire(image + new Size(10, 10), image + new Size(50, 40));
             }, f => clic(image + new Size(50, 40), true), f => { if (f.Visible) f.Invoke(new MethodInvoker(f.Close)); });
             fab.ShowDialog();
             Assert.Equal(DialogResult.OK, fab.DialogResult);
