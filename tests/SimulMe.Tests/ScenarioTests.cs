@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -7,9 +8,15 @@ using Xunit;
 
 namespace SimulMe.Tests
 {
-    public class ScenarioTests
+    public class ScenarioTests : IDisposable
     {
         Plan plan = new Plan();
+
+        // la lecture d'un fichier remontre la fenêtre principale : fermée, elle ne prend pas les clics des tests suivants
+        public void Dispose()
+        {
+            plan.fenetre.Dispose();
+        }
 
         Scenario declencheurAlternativeTerminal(out Declencheur dec, out Alternative alt, out Terminal ter)
         {
