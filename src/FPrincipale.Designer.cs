@@ -136,7 +136,7 @@ public partial class FPrincipale
 
         this.pnlAssistant = new Panel();
         this.pnlAssistant.Dock = DockStyle.Top;
-        this.pnlAssistant.Size = new Size(396, 150);
+        this.pnlAssistant.Size = new Size(396, 170);
         this.pnlAssistant.BackColor = ButtonClose.StBackColor;
         this.pnlAssistant.Visible = false;
         this.lblTitreAssistant = new Label();
@@ -146,12 +146,12 @@ public partial class FPrincipale
         this.lblTitreAssistant.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
         this.lblTexteAssistant = new Label();
         this.lblTexteAssistant.Location = new Point(5, 28);
-        this.lblTexteAssistant.Size = new Size(386, 90);
+        this.lblTexteAssistant.Size = new Size(386, 110);
         this.lblTexteAssistant.Font = Static.policeTexte;
         this.lblTexteAssistant.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Bottom;
         this.btSuivant = new Button();
         this.btSuivant.Text = "Suivant";
-        this.btSuivant.Location = new Point(5, 122);
+        this.btSuivant.Location = new Point(5, 142);
         this.btSuivant.Size = new Size(75, 23);
         this.btSuivant.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
         this.btSuivant.Click += new EventHandler(btSuivant_Click);

@@ -356,6 +356,11 @@ namespace SimulMe.Tests
                 ((RadioButton)g.pnlParametres.Controls.Find("rbSequence", true)[0]).Checked = true;
                 attendre(() => { pomper(10); return g.lblTitreAssistant.Text == Message.msgclicSequence.Titre; });
                 Assert.Equal("pnlTypeEnregistrement", ((Control)g.objetClignotant).Name);
+
+                // le plus long des messages tient entier dans la boîte de l'assistant
+                Static.listeOrdre.ajouter(new Ordre(CodeOrdre.click, new ClickObjet(null, new Point(600, 400), MouseButtons.Left)));
+                attendre(() => { pomper(10); return g.lblTitreAssistant.Text == Message.msg5optionsAvecTransition.Titre; });
+                Assert.True(g.lblTexteAssistant.GetPreferredSize(new Size(g.lblTexteAssistant.Width, 0)).Height <= g.lblTexteAssistant.Height);
             }
             finally
             {
