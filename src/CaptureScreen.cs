@@ -21,9 +21,9 @@ public class CaptureScreen
 
         if(exact)
         {
-            for(int i=ptDepart.X;i<maxWidth-maxWidthSearch;i++)
+            for(int i=ptDepart.X;i<=maxWidth-maxWidthSearch;i++)
             {
-                for(int j=ptDepart.Y;j<maxHeight-maxHeightSearch;j++)
+                for(int j=ptDepart.Y;j<=maxHeight-maxHeightSearch;j++)
                 {
                     int itSearchX=0;
                     int itSearchY=0;
@@ -51,9 +51,9 @@ public class CaptureScreen
         }
         else
         {
-            for(int i=ptDepart.X;i<maxWidth-maxWidthSearch;i++)
+            for(int i=ptDepart.X;i<=maxWidth-maxWidthSearch;i++)
             {
-                for(int j=ptDepart.Y;j<maxHeight-maxHeightSearch;j++)
+                for(int j=ptDepart.Y;j<=maxHeight-maxHeightSearch;j++)
                 {
 
                     int itSearchX=0;
@@ -88,7 +88,7 @@ public class CaptureScreen
     }
 
     static bool correlationNb(PixelData pix1, PixelData pix2, double taux) {
-        if(pix1.alpha != 255) 
+        if(pix2.alpha != 255) 
             return true;
         double x=(pix1.red+pix1.green+pix1.blue)/3;
         double y=(pix2.red+pix2.green+pix2.blue)/3;

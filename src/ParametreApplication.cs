@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -104,6 +106,11 @@ public class ParametreApplication
                 case "bFermerAvecFenetrePrincipale": param.bFermerAvecFenetrePrincipale = bool.Parse(valeur); break;
                 case "CompteNom": param.CompteNom = valeur; break;
                 case "motDePasse": param.motDePasse = valeur; break;
+                case "motDePasseChiffre":
+                    // illisible pour un autre utilisateur : le mot de passe est à ressaisir
+                    try { param.motDePasse = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(valeur), null, DataProtectionScope.CurrentUser)); }
+                    catch (CryptographicException) { }
+                    break;
                 case "bSouvenirIdentifiant": param.bSouvenirIdentifiant = bool.Parse(valeur); break;
                 case "bSeSouvenirMotDePasse": param.bSeSouvenirMotDePasse = bool.Parse(valeur); break;
                 case "bResterConnecter": param.bResterConnecter = bool.Parse(valeur); break;
@@ -142,7 +149,7 @@ public class ParametreApplication
         if (bSouvenirIdentifiant)
             lignes.Add("CompteNom=" + CompteNom);
         if (bSeSouvenirMotDePasse)
-            lignes.Add("motDePasse=" + motDePasse);
+            lignes.Add("motDePasseChiffre=" + Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(motDePasse), null, DataProtectionScope.CurrentUser)));
         lignes.Add("adresseServeurLicence=" + adresseServeurLicence);
         foreach (KeyValuePair<string, List<CodeClavier>> kv in dicoRaccourcis)
         {

@@ -77,7 +77,7 @@ namespace SimuClickGraph
                     Point pBouton =  button1.Location;
                     Size tBouton = button1.Size;
 
-                    if (!(pTmp.X >= pBouton.X && pTmp.X <= pBouton.X + tBouton.Width && pTmp.Y >= pBouton.Y && pTmp.Y <= pBouton.Y + tBouton.Height))
+                    if (!(pTmp.X >= pBouton.X && pTmp.X <= pBouton.X + tBouton.Width && pTmp.Y >= pBouton.Y && pTmp.Y <= pBouton.Y + tBouton.Height) && !button2.Bounds.Contains(pTmp))
                     {
                         pt = hsa.pt;
                         lbX.Text = "X : " + hsa.x;

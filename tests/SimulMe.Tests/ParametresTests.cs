@@ -120,16 +120,36 @@ namespace SimulMe.Tests
                 param.adresseServeurLicence = "127.0.0.1:" + port;
                 Assert.True(attendre(() => param.testConnection()));
                 Assert.False(param.setMotDePasse("client", "secret"));
+                param.bSouvenirIdentifiant = param.bSeSouvenirMotDePasse = true;
 
                 FormParamètres f = new FormParamètres(param);
                 f.Show();
                 Assert.True(attendre(() => trouve<Label>(f, "lbLicenseAcquise").Text == "0 license(s) achetée(s)"));
                 Assert.Equal("Usage limité", trouve<Label>(f, "lbUsage").Text);
+                // "Tester" avec le mot de passe retenu masqué : il faut le ressaisir (la boîte de message fermée par un autre thread)
+                new Thread(() =>
+                {
+                    Form message = null;
+                    while (message == null)
+                    {
+                        Thread.Sleep(100);
+                        try { message = Application.OpenForms.Cast<Form>().FirstOrDefault(m => m != f && m.Visible); } catch (InvalidOperationException) { }
+                    }
+                    message.Invoke((MethodInvoker)message.Close);
+                }) { IsBackground = true }.Start();
+                clic(trouve<Button>(f, "btTester"));
+                Assert.Equal("", trouve<TextBox>(f, "tbMotDePasse").Text);
                 f.Close();
+
+                // le mot de passe retenu n'est pas écrit en clair, et il est relu
+                param.save();
+                Assert.DoesNotContain("secret", File.ReadAllText(Path.Combine(config, "SimulMe", "parametres.txt")));
+                Assert.Equal("secret", typeof(ParametreApplication).GetField("motDePasse", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ParametreApplication.charger()));
             }
             finally
             {
                 serveur.Kill();
+                File.Delete(Path.Combine(config, "SimulMe", "parametres.txt"));
             }
         }
 

@@ -34,6 +34,9 @@ namespace SimulMe.Tests
             Bitmap ecran = ecranAvec(motif(), 3);
             Assert.Equal(new Point(-1, -1), CaptureScreen.rechercheBmp(ecran, motif(), true));
             Assert.Equal(new Point(20, 10), CaptureScreen.rechercheBmp(ecran, motif(), false));
+            // l'image cherchée contre les bords droit et bas (ici de la même taille que l'écran)
+            Assert.Equal(new Point(0, 0), CaptureScreen.rechercheBmp(motif(), motif(), true));
+            Assert.Equal(new Point(0, 0), CaptureScreen.rechercheBmp(motif(), motif(), false));
         }
 
         [Fact]

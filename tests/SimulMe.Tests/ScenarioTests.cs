@@ -38,6 +38,7 @@ namespace SimulMe.Tests
             plan.relier(scenar, dec, alt);
             plan.relier(scenar, alt, ter);
             plan.relier(scenar, alt, ter);
+            dec.nom = "Départ & <suite>";
             string fichier = Path.GetTempFileName();
             scenar.save(fichier, 0, 0);
 
@@ -52,6 +53,12 @@ namespace SimulMe.Tests
             string sansHoraire = "<horaireDepart>[^<]*</horaireDepart>";
             Assert.Equal(Regex.Replace(texte, sansHoraire, ""), Regex.Replace(File.ReadAllText(fichier2), sansHoraire, ""));
             Assert.True(relu.check().All(ic => ic.VerificationValide));
+
+            // un fichier incomplet : la fenêtre de chargement se ferme et la fenêtre principale revient
+            File.WriteAllText(fichier2, "<Scenario><nom>");
+            Assert.ThrowsAny<System.Xml.XmlException>(() => new Scenario(fichier2, 0, 0, plan.parametres.Controls, plan.dessin, plan.fenetre, plan.tp, plan.dessin, 700, 1000));
+            Assert.False(Scenario.FormChargement.Visible);
+            Assert.True(plan.fenetre.Visible);
         }
 
         [Fact]

@@ -208,6 +208,17 @@ namespace SimulMe.Tests
             Assert.Equal(Tache.typeTache.positionneAbsolu, tch.type);
             Assert.Equal(new Point(450, 320), Cursor.Position);
             Assert.Empty(recus());
+
+            // enregistrer un clic : un clic à l'écran puis Stop le prend ; Stop seul, pendant l'enregistrement, n'en est pas un
+            foreach (Point pt in new[] { new Point(420, 330), Point.Empty })
+            {
+                pilote<SimuClickGraph.FormRecording1Click>(
+                    f => f.Invoke(new MethodInvoker(() => appuie(f.Controls["button1"]))),
+                    f => { if (pt != Point.Empty) clic(pt); },
+                    f => clic((Point)f.Invoke(new Func<Point>(() => f.Controls["button2"].PointToScreen(new Point(10, 10))))));
+                appuie("btEnregistrementClick");
+                Assert.Equal("Souris (420, 330)", tch.nom);
+            }
         }
 
         [Fact]
@@ -357,10 +368,14 @@ namespace SimulMe.Tests
             Assert.Equal(255, edite.GetPixel(3, 1).A);
             Bitmap ecran = new Bitmap(60, 40);
             using (Graphics g = Graphics.FromImage(ecran))
+            {
+                g.Clear(Color.White);
                 g.DrawImage(bmp, 20, 10);
+            }
             ecran.SetPixel(22, 11, Color.White);
             Assert.Equal(new Point(-1, -1), CaptureScreen.rechercheBmp(ecran, bmp, true));
             Assert.Equal(new Point(20, 10), CaptureScreen.rechercheBmp(ecran, edite, true));
+            Assert.Equal(new Point(20, 10), CaptureScreen.rechercheBmp(ecran, edite, false));
         }
     }
 }

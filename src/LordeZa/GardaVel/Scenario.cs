@@ -67,51 +67,53 @@ public class Scenario : AZoneParam {
         // on bloque le chargement du scénario
         autoEventLoading.WaitOne();
 
-        listeZoneGraphique = new List<ComposantMacro>();
-        nomFichier = fileName;
+        try {
+            listeZoneGraphique = new List<ComposantMacro>();
+            nomFichier = fileName;
 
-        XmlDocument doc = new XmlDocument();
-        doc.XmlResolver = null;
-        doc.Load(fileName);
-        XPathNavigator nav = doc.CreateNavigator();
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            doc.Load(fileName);
+            XPathNavigator nav = doc.CreateNavigator();
 
-        nom = Static.interrogeXml(nav, "/Scenario/nom");
-        description = Static.interrogeXml(nav, "/Scenario/description");
+            nom = Static.interrogeXml(nav, "/Scenario/nom");
+            description = Static.interrogeXml(nav, "/Scenario/description");
 
-        int scrollBarHS = int.Parse(Static.interrogeXml(nav, "/Scenario/scrollBarH"));
-        int scrollBarVS = int.Parse(Static.interrogeXml(nav, "/Scenario/scrollBarV"));
+            int scrollBarHS = int.Parse(Static.interrogeXml(nav, "/Scenario/scrollBarH"));
+            int scrollBarVS = int.Parse(Static.interrogeXml(nav, "/Scenario/scrollBarV"));
 
-        Dictionary<int, ComposantMacro> dicoCode = new Dictionary<int, ComposantMacro>();
-        List<int> ListePb = new List<int>();
-        // traitement de tout les noeuds
-        int taille = Static.indiceMaxXmlNav(nav, "/Scenario/composantMacro/nom")-1;
-        for (int i = 0; i <= taille; i++) {
-            FormChargement.setInfoText("Composant : "+(i+1)+" / "+(taille+1));
-            ComposantMacro zg=ComposantMacro.loadXmlComposant(nav, i,_colParam,_colPb,_fInvoke,_tp,this);
-            if (zg != null) {
-                dicoCode.Add(i, zg);
-                listeZoneGraphique.Add(zg);
-                if (zg is ZoneGraphique) {
-                    ((ZoneGraphique)zg).decalLargeur();
+            Dictionary<int, ComposantMacro> dicoCode = new Dictionary<int, ComposantMacro>();
+            List<int> ListePb = new List<int>();
+            // traitement de tout les noeuds
+            int taille = Static.indiceMaxXmlNav(nav, "/Scenario/composantMacro/nom")-1;
+            for (int i = 0; i <= taille; i++) {
+                FormChargement.setInfoText("Composant : "+(i+1)+" / "+(taille+1));
+                ComposantMacro zg=ComposantMacro.loadXmlComposant(nav, i,_colParam,_colPb,_fInvoke,_tp,this);
+                if (zg != null) {
+                    dicoCode.Add(i, zg);
+                    listeZoneGraphique.Add(zg);
+                    if (zg is ZoneGraphique) {
+                        ((ZoneGraphique)zg).decalLargeur();
+                    }
+                } else {
+                    ListePb.Add(i);
                 }
-            } else {
-                ListePb.Add(i);
             }
+            // traitement des transitions
+            for (int i = 0; i < ListePb.Count; i++) {
+                int j=ListePb[i];
+                ComposantMacro zg = ComposantMacro.loadXmlTransition(nav, j, _colParam, _colPb, _fInvoke, _tp, this,_sc,dicoCode);
+                if (zg != null) listeZoneGraphique.Add(zg);
+            }
+            ListePb.Clear();
+            dicoCode.Clear();
+
+
+            deplacementRelatif(-scrollBarH+scrollBarHS, -scrollBarV+scrollBarVS,hauteur,largeur );
+        } finally {
+            // on libere les threads
+            endLoading(_fInvoke);
         }
-        // traitement des transitions
-        for (int i = 0; i < ListePb.Count; i++) {
-            int j=ListePb[i];
-            ComposantMacro zg = ComposantMacro.loadXmlTransition(nav, j, _colParam, _colPb, _fInvoke, _tp, this,_sc,dicoCode);
-            if (zg != null) listeZoneGraphique.Add(zg);
-        }
-        ListePb.Clear();
-        dicoCode.Clear();
-
-
-        deplacementRelatif(-scrollBarH+scrollBarHS, -scrollBarV+scrollBarVS,hauteur,largeur );
-
-        // on libere les threads
-        endLoading(_fInvoke);
         
     }
 

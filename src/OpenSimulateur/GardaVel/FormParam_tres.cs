@@ -375,7 +375,12 @@ public partial class FormParamètres : Form
 
     private void button3_Click(object sender, EventArgs e)
     {
-        if (param.testConnection())
+        if (tbMotDePasse.Text == textMdpDefaut)
+        {
+            MessageBox.Show("Veuillez resaisir le mot de passe");
+            tbMotDePasse.Text = "";
+        }
+        else if (param.testConnection())
         {
             if (param.setMotDePasse(tbIdentifiant.Text, tbMotDePasse.Text))
             {

@@ -296,7 +296,7 @@ public class ComposantMacro : AZoneParam {
 	public virtual void saveEntete(System.IO.StreamWriter sw, int indice) {
 		sw.WriteLine("<composantMacro>");
 		sw.WriteLine("  <indice>" + indice + "</indice>");
-		sw.WriteLine("  <nom>" + nom + "</nom>");
+		sw.WriteLine("  <nom>" + System.Security.SecurityElement.Escape(nom) + "</nom>");
 		sw.Write("  <type>");
 		if (this is Alternative)
 			sw.Write("Alternative");
