@@ -83,6 +83,7 @@ public class ControlContainer:PictureBox
                                     img2.LockBitmap();
                                     img.ecritBitmap(control.Location.X - pointScroll.X, control.Location.Y - pointScroll.Y,img2);
                                     img2.UnlockBitmap();
+                                    img2.Dispose();
                                 }
                             }
                         }
@@ -99,7 +100,7 @@ public class ControlContainer:PictureBox
                             }
                             else
                             {
-                                Ligne l = new Ligne(ligne.StartPoint, ligne.EndPoint);
+                                Ligne l = new Ligne(new Point(ligne.StartPoint.X - pointScroll.X, ligne.StartPoint.Y - pointScroll.Y), new Point(ligne.EndPoint.X - pointScroll.X, ligne.EndPoint.Y - pointScroll.Y));
                                 img.drawListePoint(l.donneListePoint(), ligne.BorderColor);
                                   
                             }
@@ -111,6 +112,7 @@ public class ControlContainer:PictureBox
             {
                 img.UnlockBitmap();
                 e.Graphics.DrawImage(img.Bitmap, new Point(0, 0));
+                img.Dispose();
             }
             repaintEncours = false;
         }
@@ -118,13 +120,13 @@ public class ControlContainer:PictureBox
 
     bool isLigneToDraw(JbLigne jbl)
     {
-        if (jbl.StartPoint.X < 0 && jbl.EndPoint.X < 0)
+        if (jbl.StartPoint.X < rectScreen.Left && jbl.EndPoint.X < rectScreen.Left)
             return false;
-        if (jbl.StartPoint.Y < 0 && jbl.EndPoint.Y < 0)
+        if (jbl.StartPoint.Y < rectScreen.Top && jbl.EndPoint.Y < rectScreen.Top)
             return false;
-        if (jbl.StartPoint.X > this.Width && jbl.EndPoint.X > this.Width)
+        if (jbl.StartPoint.X > rectScreen.Right && jbl.EndPoint.X > rectScreen.Right)
             return false;
-        if (jbl.StartPoint.Y > this.Height && jbl.EndPoint.Y > this.Height)
+        if (jbl.StartPoint.Y > rectScreen.Bottom && jbl.EndPoint.Y > rectScreen.Bottom)
             return false;
 
         if (rectScreen.Contains(jbl.StartPoint))
@@ -133,13 +135,13 @@ public class ControlContainer:PictureBox
             return true;
 
         Segment segMaLigne=new Segment(jbl.StartPoint, jbl.EndPoint);
-        if (segMaLigne.Intersect(new Segment(new Point(0, 0), new Point(0, this.Height))) == Segment.IntersectResult.INTERESECTING)
+        if (segMaLigne.Intersect(new Segment(new Point(rectScreen.Left, rectScreen.Top), new Point(rectScreen.Left, rectScreen.Bottom))) == Segment.IntersectResult.INTERESECTING)
             return true;
-        if (segMaLigne.Intersect(new Segment(new Point(0, 0), new Point(this.Width, 0))) == Segment.IntersectResult.INTERESECTING)
+        if (segMaLigne.Intersect(new Segment(new Point(rectScreen.Left, rectScreen.Top), new Point(rectScreen.Right, rectScreen.Top))) == Segment.IntersectResult.INTERESECTING)
             return true;
-        if (segMaLigne.Intersect(new Segment(new Point(0, this.Height), new Point(this.Width, this.Height))) == Segment.IntersectResult.INTERESECTING)
+        if (segMaLigne.Intersect(new Segment(new Point(rectScreen.Left, rectScreen.Bottom), new Point(rectScreen.Right, rectScreen.Bottom))) == Segment.IntersectResult.INTERESECTING)
             return true;
-        if (segMaLigne.Intersect(new Segment(new Point(this.Width, 0), new Point(this.Width, this.Height))) == Segment.IntersectResult.INTERESECTING)
+        if (segMaLigne.Intersect(new Segment(new Point(rectScreen.Right, rectScreen.Top), new Point(rectScreen.Right, rectScreen.Bottom))) == Segment.IntersectResult.INTERESECTING)
             return true;
         return false;
     }
@@ -148,7 +150,12 @@ public class ControlContainer:PictureBox
     {
         this.Size = new Size(panel.Width, panel.Height);
         rectScreen = new Rectangle(pointScroll, this.Size);
-        Image = new Bitmap(this.Size.Width, this.Size.Height);
+        if (this.Size.Width > 0 && this.Size.Height > 0)
+        {
+            Image ancienne = Image;
+            Image = new Bitmap(this.Size.Width, this.Size.Height);
+            ancienne.Dispose();
+        }
     }
     public void Add(JbControl ctrl)
     {

@@ -843,7 +843,7 @@ public class Transition : ComposantMacro
         if (listeLigne.Count == 0)
             return new Rectangle();
 
-        Point origine = listeLigne[0].StartPoint;
+        Point origine = new Point(Math.Min(listeLigne[0].StartPoint.X, listeLigne[0].EndPoint.X), Math.Min(listeLigne[0].StartPoint.Y, listeLigne[0].EndPoint.Y));
         Size dimension = new Size(Math.Abs(listeLigne[0].StartPoint.X - listeLigne[0].EndPoint.X), Math.Abs(listeLigne[0].StartPoint.Y - listeLigne[0].EndPoint.Y));
         Rectangle rectangle = new Rectangle(origine, dimension);
 
@@ -851,7 +851,7 @@ public class Transition : ComposantMacro
         {
             for (int i = 1, tgt=listeLigne.Count; i < tgt; i++)
             {
-                Point ptTemp = listeLigne[i].StartPoint;
+                Point ptTemp = listeLigne[i].EndPoint;
                 Static.etendreRectangleToPoint(ref rectangle, ptTemp);
             }
         }

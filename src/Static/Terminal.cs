@@ -55,9 +55,9 @@ class Terminal : ZoneGraphique
         switch (compSouris)
         {
             case ComposantMacro.ComportementSouris.drawLinkabilityReceveur:
-                SolidBrush sb2 = new SolidBrush(colorBorderPotentialLinkability);
+                SolidBrush sb2 = new SolidBrush(colorFillPotentialLinkability);
                 g.FillEllipse(sb2, new Rectangle(min, min, b.Width - min * 3, b.Height - min * 3));
-                g.DrawEllipse(new Pen(colorFillPotentialLinkability), new Rectangle(min, min, b.Width - min * 3, b.Height - min * 3));
+                g.DrawEllipse(new Pen(colorBorderPotentialLinkability), new Rectangle(min, min, b.Width - min * 3, b.Height - min * 3));
                 ajout = false;
                 break;
         }

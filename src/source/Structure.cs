@@ -107,7 +107,7 @@ namespace SimuClickGraph
                 if (coloneVide) fini = false;
                 else indCol++;
             }
-            if (indCol > size)
+            if (indCol >= size)
                 return -1;
             else return indCol;
         }
@@ -238,12 +238,12 @@ namespace SimuClickGraph
             while (tab[colonneIndiceLibre, indice] != null)
             {
                 indice++;
-                if (indice > this.size)
+                if (indice >= this.size)
                 //si on dépasse le nombre d'éléments dans la colonne on prend la colonnne suivante 
                 {
                     indice = 0;
                     colonneIndiceLibre++;
-                    if (colonneIndiceLibre > size)
+                    if (colonneIndiceLibre >= size)
                     {
                         throw new Exception("Trop d'éléments libres");
                     }
@@ -515,8 +515,8 @@ namespace SimuClickGraph
                 POINT posDep = positionCm(compDepart);
                 POINT posArr = positionCm(compDest);
 
-                int couloirHautY = this.donneYCouloirDepart(posDep.y, posDep.y, posArr.y);
-                int couloirBasY = this.donneYCouloirArrivee(posArr.y, posDep.y, posArr.y);
+                int couloirHautY = this.donneYCouloirDepart(posDep.y, posDep.x, posArr.x);
+                int couloirBasY = this.donneYCouloirArrivee(posArr.y, posDep.x, posArr.x);
 
                 if (posDep.x == posArr.x)//on est sur la même colonne
                 {
@@ -527,7 +527,7 @@ namespace SimuClickGraph
                         {
                             if (pDepart.X != pArrivee.X)
                             {
-                                int nouvY = donneYCouloirDepart(posDep.y, posDep.y, posArr.y);
+                                int nouvY = donneYCouloirDepart(posDep.y, posDep.x, posArr.x);
                                 t.instertPoint(0, new Point(pDepart.X, nouvY));
                                 t.instertPoint(1, new Point(pArrivee.X, nouvY));
                                 t.instertPoint(2, new Point(pArrivee.X, nouvY));
@@ -561,7 +561,7 @@ namespace SimuClickGraph
                                 //les cas limites : départ et arrivée sur le même compo
                                 if (pDepart.X != pArrivee.X)
                                 {
-                                    int nouvY = donneYCouloirDepart(posDep.y, posDep.y, posArr.y);
+                                    int nouvY = donneYCouloirDepart(posDep.y, posDep.x, posArr.x);
                                     t.instertPoint(0, new Point(pDepart.X, nouvY));
                                     t.instertPoint(1, new Point(pArrivee.X, nouvY));
                                     t.instertPoint(2, new Point(pArrivee.X, nouvY));

@@ -316,9 +316,9 @@ public class ZoneGraphique:ComposantMacro
         get {
             Point[] ret = new Point[5];
             ret[0] = new Point(0, 0);
-            ret[1] = new Point(0, pb.Location.Y - 1);
-            ret[2] = new Point(pb.Location.X - 1, pb.Location.Y - 1);
-            ret[3] = new Point(pb.Location.X - 1, 0);
+            ret[1] = new Point(0, pb.Size.Height - 1);
+            ret[2] = new Point(pb.Size.Width - 1, pb.Size.Height - 1);
+            ret[3] = new Point(pb.Size.Width - 1, 0);
             ret[4] = new Point(0, 0);
             return ret;
         }
@@ -408,13 +408,11 @@ public class ZoneGraphique:ComposantMacro
         }
 
         if (p[0].X <= x1 && p[3].X >= x2)
-            if ((p[0].Y <= y1 && p[3].Y >= y1 && p[3].Y <= y2) ||
-                (p[0].Y >= y1 && p[0].Y <= y2 && p[3].Y >= y2))
+            if (p[0].Y <= y2 && p[3].Y >= y1)
                 return true;
 
         if (p[0].Y <= y1 && p[3].Y >= y2)
-            if ((p[0].X <= x1 && p[3].X >= x1 && p[3].X <= x2) ||
-                (p[0].X >= x1 && p[0].X <= x2 && p[3].X >= x2))
+            if (p[0].X <= x2 && p[3].X >= x1)
                 return true;
         return false;
     }
@@ -495,9 +493,9 @@ public class ZoneGraphique:ComposantMacro
 
     protected void drawZone(Graphics gr, Point[] zone, Color border, Color fill)
     {
-        Brush brFill = new SolidBrush(border);
+        Brush brFill = new SolidBrush(fill);
         gr.FillPolygon(brFill, zone);
-        Pen pnBorder = new Pen(fill);
+        Pen pnBorder = new Pen(border);
         gr.DrawPolygon(pnBorder, zone);
     }
 

@@ -218,7 +218,8 @@ namespace SimulMe.Tests
             f.tsbTransition.PerformClick();
             Transition tr = dec.lienSortant;
             Assert.Same(act, tr.donneDestination());
-            Assert.Equal(300, tr.donneRectangle().Right);
+            Point[] sommets = { tr.donneCoordonneesDepart(), new Point(300, 60), tr.donneCoordonneesArrivee() };
+            Assert.Equal(Rectangle.FromLTRB(sommets.Min(p => p.X), sommets.Min(p => p.Y), sommets.Max(p => p.X), sommets.Max(p => p.Y)), tr.donneRectangle());
             relier(f, act, alt, false);
             relier(f, alt, ter, false);
             relier(f, alt, ter2, true);
@@ -231,6 +232,19 @@ namespace SimulMe.Tests
             Rectangle r = act.donneRectangle();
             Assert.Equal(new Point(400, 200), new Point(r.X + r.Width / 2, r.Y + r.Height / 2));
             Assert.True(Rectangle.Inflate(r, 3, 3).Contains(tr.donneCoordonneesArrivee()));
+            Assert.True(act.Empiete(Rectangle.Inflate(r, 5, 5)));
+
+            // la fenêtre réduite à rien puis rétablie plus basse, le dessin défilé : une transition sous le bas de la vue y apparaît décalée
+            f.ClientSize = new Size(0, 0);
+            f.ClientSize = new Size(1100, 300);
+            Transition bas = alt.lienSortantOui.donneDestination() == ter ? alt.lienSortantOui : alt.lienSortantNon;
+            Assert.True(bas.donneCoordonneesDepart().Y > f.cc.Height);
+            f.vsbDessin.Value = 200;
+            List<Point> pixels = new Ligne(bas.donneCoordonneesDepart(), bas.donneCoordonneesArrivee()).donneListePoint();
+            Point milieu = pixels[pixels.Count / 2];
+            Assert.NotEqual(Color.White.ToArgb(), image(f.cc).GetPixel(milieu.X, milieu.Y - 200).ToArgb());
+            f.vsbDessin.Value = 0;
+            f.ClientSize = new Size(1100, 780);
 
             // les paramètres d'une transition, d'un déclencheur qui recommence, d'une alternative selon une durée
             Static.listeOrdre.ajouter(new Ordre(CodeOrdre.click, tr));
@@ -281,13 +295,19 @@ namespace SimulMe.Tests
             Declencheur dec = inserer<Declencheur>(f, f.tsbDeclencheur, 400, 350);
             Action act = inserer<Action>(f, f.tsbAction, 80, 40);
             Terminal ter = inserer<Terminal>(f, f.tsbTerminal, 250, 500);
+            Declencheur dec2 = inserer<Declencheur>(f, f.tsbDeclencheur, 550, 100);
+            Action act2 = inserer<Action>(f, f.tsbAction, 550, 250);
             relier(f, dec, act, false);
             relier(f, act, ter, false);
+            relier(f, dec2, act2, false);
 
             f.tsbRedessiner.PerformClick();
             ZoneGraphique[] ordre = { dec, act, ter };
             Assert.True(dec.donneRectangle().Bottom < act.donneRectangle().Top && act.donneRectangle().Bottom < ter.donneRectangle().Top);
             Assert.Single(ordre.Select(z => (z.donneRectangle().Left + z.donneRectangle().Right) / 2).Distinct());
+            // deux transitions côte à côte, chacune dans sa colonne, passent à la même hauteur
+            Assert.NotEqual(dec.lienSortant.donneCoordonneesDepart().Y, dec.lienSortant.donneAvantDernierPoint().Y);
+            Assert.Equal(dec.lienSortant.donneAvantDernierPoint().Y, dec2.lienSortant.donneAvantDernierPoint().Y);
 
             Assert.False(contientCouleur(image(f.cc), Color.Red));
             f.tsbCouleur.PerformClick();
@@ -301,6 +321,16 @@ namespace SimulMe.Tests
             {
                 f.tsbCouleur.PerformClick();
             }
+
+            // les éléments libres remplissent une colonne jusqu'en bas, le suivant prend la colonne d'après
+            List<Terminal> libres = new List<Terminal>();
+            for (int i = 0; i <= 100; i++)
+            {
+                libres.Add(new Terminal(new Point(600, 600), f.pnlParametres.Controls, f.cc, f.tp, f, f.scenario));
+                f.scenario.ajouter(libres[i]);
+            }
+            f.tsbRedessiner.PerformClick();
+            Assert.True(libres[100].donneRectangle().X > libres[0].donneRectangle().X);
         }
 
         [Fact]

@@ -152,7 +152,11 @@ class Static
             float pentU = (float)vecU.Y / vecU.X;
 
             float b1 = ptV1.Y - pentV * ptV1.X;
-            float B2 = ptU1.Y - pentU * ptU2.X;
+            float B2 = ptU1.Y - pentU * ptU1.X;
+            if (pentV == pentU)
+                return b1 == B2 && Math.Max(ptV1.X, ptV2.X) >= Math.Min(ptU1.X, ptU2.X) && Math.Min(ptV1.X, ptV2.X) <= Math.Max(ptU1.X, ptU2.X);
+            float x = (B2 - b1) / (pentV - pentU);
+            return x >= Math.Max(Math.Min(ptV1.X, ptV2.X), Math.Min(ptU1.X, ptU2.X)) && x <= Math.Min(Math.Max(ptV1.X, ptV2.X), Math.Max(ptU1.X, ptU2.X));
         }
         else
         {
@@ -179,11 +183,14 @@ class Static
             else
                 if (vecV.X == 0)
                 {
-                    if (ptV1.X >= Math.Min(ptU1.X, ptU2.X) && Math.Max(ptV1.Y, ptV2.Y) > Math.Max(ptU1.Y, ptU2.Y))
+                    float yU = ptU1.Y + (float)vecU.Y * (ptV1.X - ptU1.X) / vecU.X;
+                    if (ptV1.X >= Math.Min(ptU1.X, ptU2.X) && ptV1.X <= Math.Max(ptU1.X, ptU2.X) && yU >= Math.Min(ptV1.Y, ptV2.Y) && yU <= Math.Max(ptV1.Y, ptV2.Y))
                         return true;
                     else
                         return false;
                 }
+                else
+                    return intersectionVecteur(ptU1, ptU2, ptV1, ptV2);
         }
         return false;
     }
@@ -223,23 +230,23 @@ class Static
     {
         if (pt.X < rect.X)
         {
-            int decalageX = pt.X - rect.X;
+            int decalageX = rect.X - pt.X;
             rect.X = pt.X;
             rect.Width += decalageX;
         }
         if (pt.Y < rect.Y)
         {
-            int decalageY = pt.Y - rect.Y;
+            int decalageY = rect.Y - pt.Y;
             rect.Y = pt.Y;
             rect.Height += decalageY;
         }
-        if (pt.X + rect.Width < rect.X)
+        if (pt.X > rect.X + rect.Width)
         {
-            rect.Width = rect.X - pt.X;
+            rect.Width = pt.X - rect.X;
         }
-        if (pt.Y + rect.Height < rect.Y)
+        if (pt.Y > rect.Y + rect.Height)
         {
-            rect.Height = rect.Y - pt.Y;
+            rect.Height = pt.Y - rect.Y;
         }
     }
 
@@ -672,7 +679,7 @@ class Static
                     if (p.X <= Math.Max(a1.X, pt2.X))
                         if (a1.Y != pt2.Y)
                         {
-                            a = ((p.Y - a1.Y) * (pt2.X - a1.X)) / (pt2.Y - a1.Y) + a1.X;
+                            a = ((double)(p.Y - a1.Y) * (pt2.X - a1.X)) / (pt2.Y - a1.Y) + a1.X;
                             if ((a1.X == pt2.X) || (p.X <= a))
                             {
                                 c++;
@@ -852,7 +859,7 @@ class Static
         int minIterateur = i - increment;
         int maxIterateur = i;
         i = (minIterateur + maxIterateur) / 2;
-        while (minIterateur != i)
+        while (maxIterateur - minIterateur > 1)
         {
             req = requete.Replace("ITERATOR", (i) + "");
             noeud = xmlNav.Select(req);
