@@ -398,6 +398,7 @@ namespace GardaVel
 
         private void bElementBas_Click(object sender, System.EventArgs e)
         {
+            if (((ListView)(object)colParam["lvListe"]).SelectedIndices.Count < 1) return;
             int indice = ((ListView)(object)colParam["lvListe"]).SelectedIndices[0];
             if (indice < listeTache.Count - 1)
             {
@@ -415,6 +416,7 @@ namespace GardaVel
 
         private void bElementHaut_Click(object sender, System.EventArgs e)
         {
+            if (((ListView)(object)colParam["lvListe"]).SelectedIndices.Count < 1) return;
             int indice = ((ListView)(object)colParam["lvListe"]).SelectedIndices[0];
             if (indice > 0)
             {

@@ -71,7 +71,7 @@ public class Declencheur : ZoneGraphique
         bRepetition = repeter;
         nbRepetition = _NbRepetition;
         timingRepetition = _TimingRepetition;
-        if (horaireDepart.Year == 0)
+        if (horaireDepart.Date == DateTime.MinValue)
         {
             if (horaireDepart.Hour == 0 && horaireDepart.Minute == 0 && horaireDepart.Second == 0)
                 mode = modeDeclencheur.immediat;

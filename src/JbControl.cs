@@ -179,9 +179,9 @@ public class JbImage : JbControl
             return false;
         if (coordonnee.Y < Location.Y)
             return false;
-        if (Location.X + this.Size.Width < coordonnee.X)
+        if (Location.X + this.Size.Width <= coordonnee.X)
             return false;
-        if (Location.Y + this.Size.Height < coordonnee.Y)
+        if (Location.Y + this.Size.Height <= coordonnee.Y)
             return false;
         return true;
     }

@@ -240,6 +240,7 @@ class Tache : AZoneParam
         }
         if (t == typeTache.clickAbsolu || t == typeTache.clickImage)
             g.FillEllipse(Brushes.Red, 3.5f, 3.5f, 3, 3);
+        p.Dispose();
         g.Dispose();
         return bmp;
     }
@@ -499,7 +500,9 @@ class Tache : AZoneParam
         fd.Filter = "Image (*.bmp;*.jpg;*.jpeg;*.png)|*.bmp;*.jpg;*.jpeg;*.png";
         if (fd.ShowDialog() == DialogResult.OK)
         {
-            FormAfficheBitmap fab = new FormAfficheBitmap(new Bitmap(fd.FileName));
+            Bitmap bmpFichier = new Bitmap(fd.FileName);
+            FormAfficheBitmap fab = new FormAfficheBitmap(bmpFichier);
+            bmpFichier.Dispose();
             if (fab.ShowDialog() == DialogResult.OK)
             {
                 bmpARechercher = fab.bitmapSelectionnee;
@@ -626,11 +629,15 @@ class Tache : AZoneParam
     private Point chercheImage(Scenario scenar, bool attendre)
     {
         if (!imageDefinie) return new Point(-1, -1);
-        Point pt = CaptureScreen.rechercheBmp(scenar.takeScreenShot(), bmpARechercher, analyseFormeExact);
+        Bitmap ecran = scenar.takeScreenShot();
+        Point pt = CaptureScreen.rechercheBmp(ecran, bmpARechercher, analyseFormeExact);
+        ecran.Dispose();
         while (pt.X == -1 && attendre && Scenario.globalWaiting)
         {
             scenar.attendreDuree(delaiRechercheImage);
-            pt = CaptureScreen.rechercheBmp(scenar.takeScreenShot(), bmpARechercher, analyseFormeExact);
+            ecran = scenar.takeScreenShot();
+            pt = CaptureScreen.rechercheBmp(ecran, bmpARechercher, analyseFormeExact);
+            ecran.Dispose();
         }
         if (pt.X == -1) return pt;
         return new Point(pt.X + bmpARechercher.Width / 2, pt.Y + bmpARechercher.Height / 2);

@@ -79,7 +79,10 @@ public class AZoneParam
                 if (colParam.Contains(listCtrl[0]))
                     colParam.Remove(listCtrl[0]);
                 if (listCtrl.Count > 0)
+                {
+                    listCtrl[0].Dispose();
                     listCtrl.RemoveAt(0);
+                }
             }
             listCtrl.Clear();
         }));
@@ -266,7 +269,7 @@ public class AZoneParam
         tb.Text = text;
         tb.Margin = new System.Windows.Forms.Padding(0);
         tb.Location = new System.Drawing.Point(x, y);
-        addControl(tb, colParam);
+        addControl(tb, coll);
         return tb;
     }
 

@@ -249,9 +249,11 @@ namespace SimulMe.Tests
             // les paramètres d'une transition, d'un déclencheur qui recommence, d'une alternative selon une durée
             Static.listeOrdre.ajouter(new Ordre(CodeOrdre.click, tr));
             pomper(150);
-            ((NumericUpDownTiming)f.pnlParametres.Controls["nupTiming"]).Value = 2500;
+            NumericUpDownTiming nupTransition = (NumericUpDownTiming)f.pnlParametres.Controls["nupTiming"];
+            nupTransition.Value = 2500;
             Static.listeOrdre.ajouter(new Ordre(CodeOrdre.click, dec));
             pomper(150);
+            Assert.True(nupTransition.IsDisposed);
             ((RadioButton)f.pnlParametres.Controls.Find("rbRepetitionOui", true)[0]).Checked = true;
             ((NumericUpDownTiming)f.pnlParametres.Controls["nupTiming"]).Value = 3000;
             Static.listeOrdre.ajouter(new Ordre(CodeOrdre.click, alt));

@@ -317,6 +317,10 @@ namespace SimulMe.Tests
             appuie("bElementBas");
             Assert.Same(premiere, action.TacheAct);
             Assert.Equal(2, ((ListView)trouve("lvListe")).SelectedIndices[0]);
+            // sans tâche sélectionnée, "H" et "B" ne déplacent rien
+            ((ListView)trouve("lvListe")).SelectedIndices.Clear();
+            appuie("bElementHaut");
+            appuie("bElementBas");
             string fichier = Path.GetTempFileName();
             scenar.save(fichier, 0, 0);
             // des coordonnées, une image et une séquence dans chaque tâche

@@ -614,7 +614,7 @@ class Alternative : ZoneGraphique
         int posTmp = drawContexteCheck();
         Label lbNomT1 = addLabel(0, posTmp + espaceEntreLigne, "Nom : ", Static.policeTitre1);
         Panel pnlTmp = addPanel(lbNomT1.Left + 5, lbNomT1.Top, "pnlTmp");
-        TextBox tbNomTexte = addInputBox(lbNomT1.Right + 5, posTmp + espaceEntreLigne, nom, pnlTmp.Controls, "nomAlternative", Static.policeTitre1, widthName);
+        TextBox tbNomTexte = addInputBox(lbNomT1.Right + 5, posTmp + espaceEntreLigne, nom, colParam, "nomAlternative", Static.policeTitre1, widthName);
         tbNomTexte.TextChanged += tbNom_TextChanged;
 
         Label lbModeT1 = addLabel(0, lbNomT1.Location.Y + lbNomT1.Size.Height + espaceEntreLigne * 2, "L'alternative prendra la sortie \"OUI\" si :", Static.policeTitre2);
@@ -796,7 +796,9 @@ class Alternative : ZoneGraphique
         fd.Filter = "Image (*.bmp;*.jpg;*.jpeg)|*.bmp;*.jpg;*.jpeg";
         if (fd.ShowDialog() == DialogResult.OK)
         {
-            FormAfficheBitmap fab = new FormAfficheBitmap(new Bitmap(fd.FileName));
+            Bitmap bmpFichier = new Bitmap(fd.FileName);
+            FormAfficheBitmap fab = new FormAfficheBitmap(bmpFichier);
+            bmpFichier.Dispose();
             if (fab.ShowDialog() == DialogResult.OK)
             {
                 imageATrouver = fab.bitmapSelectionnee;
@@ -1447,17 +1449,21 @@ class Alternative : ZoneGraphique
                                 Thread.Sleep(50);
                                 Tache.mouse_event(MouseCommand.MOUSEEVENTF_LEFTUP, 0, 0, 0, 0);
                             }
+                            bmpScreen.Dispose();
                             return lienSortantOui;
                         }
                     }
                 }
+                bmpScreen.Dispose();
                 return lienSortantNon;
             case modeAlternative.imagePresente:
                 //si les dimensions de l'image sont < 1 alors sens des x saute !
                 if (_ImageDefinie && imageATrouver.Size.Width > 1 && imageATrouver.Size.Height > 1)
                 {
                     bmpScreen = scenar.takeScreenShot();
-                    if (CaptureScreen.rechercheBmp(bmpScreen, imageATrouver, _analyseFormeExact).X != -1)
+                    bool imageTrouvee = CaptureScreen.rechercheBmp(bmpScreen, imageATrouver, _analyseFormeExact).X != -1;
+                    bmpScreen.Dispose();
+                    if (imageTrouvee)
                     {
                         return lienSortantOui;
                     }
