@@ -43,6 +43,8 @@ public class CaptureScreen
                     {
                         bmpMaitre.UnlockBitmap();
                         bmpRecherche.UnlockBitmap();
+                        bmpMaitre.Dispose();
+                        bmpRecherche.Dispose();
                         return new Point(i,j);
                     }
                 }
@@ -75,6 +77,8 @@ public class CaptureScreen
                     {
                         bmpMaitre.UnlockBitmap();
                         bmpRecherche.UnlockBitmap();
+                        bmpMaitre.Dispose();
+                        bmpRecherche.Dispose();
                         return new Point(i,j);
                     }		
                 }
@@ -84,6 +88,8 @@ public class CaptureScreen
         }
         bmpMaitre.UnlockBitmap();
         bmpRecherche.UnlockBitmap();
+        bmpMaitre.Dispose();
+        bmpRecherche.Dispose();
         return new Point(-1,-1);
     }
 
