@@ -441,6 +441,7 @@ public partial class FPrincipale : Form
         FChoixModele f = new FChoixModele();
         if (f.ShowDialog(this) == DialogResult.OK)
             nouveau(f.indiceModele);
+        f.Dispose();
     }
 
     internal void nouveau(int indiceModele)

@@ -85,6 +85,7 @@ public class FormAfficheBitmap : Form
         bSelectionEnCours = false;
         if (rectSelection.Width > 2 && rectSelection.Height > 2)
         {
+            bitmapSelectionnee.Dispose();
             bitmapSelectionnee = bmpFond.Clone(rectSelection, PixelFormat.Format32bppArgb);
             pointSelectionne = new Point(rectSelection.X + rectSelection.Width / 2, rectSelection.Y + rectSelection.Height / 2);
         }
@@ -104,5 +105,6 @@ public class FormAfficheBitmap : Form
             e.Graphics.DrawLine(p, pointSelectionne.X - 5, pointSelectionne.Y, pointSelectionne.X + 5, pointSelectionne.Y);
             e.Graphics.DrawLine(p, pointSelectionne.X, pointSelectionne.Y - 5, pointSelectionne.X, pointSelectionne.Y + 5);
         }
+        p.Dispose();
     }
 }

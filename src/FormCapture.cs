@@ -9,8 +9,15 @@ using System.Windows.Forms;
 public class FormCapture : FormAfficheBitmap
 {
     public FormCapture()
-        : base(captureEcran())
+        : this(captureEcran())
     {
+    }
+
+    private FormCapture(Bitmap ecran)
+        : base(ecran)
+    {
+        ecran.Dispose();
+        bitmapSelectionnee.Dispose();
         bitmapSelectionnee = new Bitmap(1, 1);
         bChoixFait = false;
         FormBorderStyle = FormBorderStyle.None;

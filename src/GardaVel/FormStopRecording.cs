@@ -54,6 +54,7 @@ public class FormStopRecording : Form
                         this.Invoke(new MethodInvoker(() =>
                         {
                             toolTip1.SetToolTip(button1, "Enregistrer. Raccourcis : " + Static.Parametre.donneTexteSequence(Static.Parametre.titreDemarrerCaptureFlux));
+                            button1.Image?.Dispose();
                             button1.Image = new Bitmap(Static.rep +"/Ressources/Enregistrer.bmp");
                         }));
                     }
@@ -63,6 +64,7 @@ public class FormStopRecording : Form
                             toolTip1.SetToolTip(button1, "Enregistrer. Raccourcis : " + Static.Parametre.donneTexteSequence(Static.Parametre.titreDemarrerCaptureFlux));
                             try
                             {
+                                button1.Image?.Dispose();
                                 button1.Image = new Bitmap(Static.rep + "/Ressources/Enregistrer.bmp");
                             }
                             catch
@@ -74,6 +76,7 @@ public class FormStopRecording : Form
                     break;
                 case etatRecording.Stop:
                      
+                        button1.Image?.Dispose();
                         button1.Image = new Bitmap(Static.rep +"/Ressources/Enregistrer.bmp");
                     break;
                 case etatRecording.Recording:
@@ -82,6 +85,7 @@ public class FormStopRecording : Form
                     this.Invoke(new MethodInvoker(() =>
                     {
                         toolTip1.SetToolTip(button1, "Mettre en pause. Raccourcis : " + Static.Parametre.donneTexteSequence(Static.Parametre.titreArreterCaptureFlux));
+                        button1.Image?.Dispose();
                         button1.Image = new Bitmap(Static.rep +"/Ressources/PauseEnregistrer.bmp");
                     }));
                     break;
@@ -90,6 +94,7 @@ public class FormStopRecording : Form
                     this.Invoke(new MethodInvoker(() =>
                     {
                     toolTip1.SetToolTip(button1, "Continuer. Raccourcis : " + Static.Parametre.donneTexteSequence(Static.Parametre.titreDemarrerCaptureFlux));
+                    button1.Image?.Dispose();
                     button1.Image = new Bitmap(Static.rep +"/Ressources/LectureEnregistrer.bmp");
                     }));
                     

@@ -196,6 +196,7 @@ public class FormStopPlaying : Form
     private void initBoutonRecording()
     {
         toolTip1.SetToolTip(button1, "Démarrer. Raccourcis : " + Static.Parametre.donneTexteSequence(Static.Parametre.titreJouerScenario));
+        button1.Image?.Dispose();
         button1.Image = new Bitmap(Static.rep + "//Ressources//Lecture.bmp");
     }
     private void showBoutonRecording()
@@ -231,6 +232,7 @@ public class FormStopPlaying : Form
             break;
             case etatPlaying.Stop:
                 
+                    button1.Image?.Dispose();
                     button1.Image = new Bitmap(Static.rep + "//Ressources//Lecture.bmp");
                 break;
             case etatPlaying.PausePlaying:
@@ -238,6 +240,7 @@ public class FormStopPlaying : Form
                 this.Invoke(new MethodInvoker(() =>
                 {
                     toolTip1.SetToolTip(button1, "Continuer. Raccourcis : " + Static.Parametre.donneTexteSequence(Static.Parametre.titreJouerScenario));
+                    button1.Image?.Dispose();
                     button1.Image = new Bitmap(Static.rep + "//Ressources//PauseLecture.bmp");
                 }));
 
@@ -248,6 +251,7 @@ public class FormStopPlaying : Form
                 this.Invoke(new MethodInvoker(() =>
                 {
                         toolTip1.SetToolTip(button1, "Mettre en pause. Raccourcis : " + Static.Parametre.donneTexteSequence(Static.Parametre.titreStopperScenario));
+                        button1.Image?.Dispose();
                         button1.Image = new Bitmap(Static.rep + "//Ressources//Pause.bmp");
                 }));
                 break;

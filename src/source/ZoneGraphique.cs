@@ -380,6 +380,8 @@ public class ZoneGraphique:ComposantMacro
             }
             pn.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
             gr.DrawRectangle(pn, new Rectangle(new Point(0, 0), new Size(pb.Size.Width - 1, pb.Size.Height - 1)));
+            pn.Dispose();
+            gr.Dispose();
 
             pb.Image = tmp;
         }
@@ -497,6 +499,8 @@ public class ZoneGraphique:ComposantMacro
         gr.FillPolygon(brFill, zone);
         Pen pnBorder = new Pen(border);
         gr.DrawPolygon(pnBorder, zone);
+        brFill.Dispose();
+        pnBorder.Dispose();
     }
 
     public override void save(StreamWriter sw, int indice)

@@ -490,7 +490,7 @@ public class Scenario : AZoneParam {
                 TempsEnPause = TempsEnPause + unPause; ;
             }
        }
-        if (globalWaiting) Thread.Sleep((int)Math.Max(0, dureeMilliseconde - TempsEnPause.TotalMilliseconds - tempsEcoule.TotalMilliseconds));
+        if (globalWaiting) Thread.Sleep((int)Math.Max(0, dureeMilliseconde + TempsEnPause.TotalMilliseconds - tempsEcoule.TotalMilliseconds));
         InfoAfficheStatusTexte("");
     }
 

@@ -486,6 +486,7 @@ public partial class FormParamètres : Form
     {
 
         param.InfoLicenceMajEvent -= new ParametreApplication.InfoLicenceMajHandler(majAffichageConnexion);
+        Static.Parametre.ChangementScenarioProchainDemarrageHooked -= new ParametreApplication.ChangementScenarioProchainDemarrageHandler(changementScénarioProchainDémarrage);
     }
 
     private void tbMotDePasse_TextChanged_1(object sender, EventArgs e)

@@ -492,7 +492,7 @@ class Message
     {
         get
         {
-            return new Message("Saisie compteur", "Cette tâche saisit le texte indiqué.\nVous pouvez : \n" + subStringClavierOrigineSaisie + subStringPeriphériqueUtilisé + subStringActionOuSequence?? "", FPrincipale.CodeClignotage.action_tbChoix, 500, 10);
+            return new Message("Saisie texte", "Cette tâche saisit le texte indiqué.\nVous pouvez : \n" + subStringClavierOrigineSaisie + subStringPeriphériqueUtilisé + subStringActionOuSequence?? "", FPrincipale.CodeClignotage.action_tbChoix, 500, 10);
         }
     }
 

@@ -265,7 +265,7 @@ class Static
             else
                 texte = texte + minutes + "m ";
         }
-        if (secondes <= 9 && texte != "")
+        if (secondes < 10 && texte != "")
             texte = texte + "0" + secondes + "s";
         else
             texte = texte + secondes + "s";
@@ -288,7 +288,7 @@ class Static
             texte = texte + minutes + " minute ";
         if (secondes > 1)
             texte = texte + secondes + " secondes ";
-        else if (secondes == 1)
+        else if (secondes > 0 || texte == "")
             texte = texte + secondes + " seconde ";
         return texte;
     }
@@ -713,7 +713,7 @@ class Static
         List<int> l2 = donneListeIndice(chaineMaitre, chaine2);
         List<int> l3 = donneAssociationIndice(l1, l2);
         List<Static.coupleBalise> l4 = new List<coupleBalise>();
-        for (var i = 0; i < l1.Count; i++)
+        for (var i = 0; i < l3.Count; i++)
         {
             Static.coupleBalise coupleBaliseCourante;
             coupleBaliseCourante.debut = l1[i];
