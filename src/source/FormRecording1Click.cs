@@ -99,21 +99,18 @@ namespace SimuClickGraph
 
                     hookToucheRaccourcis.setModeArretTouche(Static.Parametre.donnelistDemarrerCaptureFlux());
 
-                    button1.Image?.Dispose();
                     button1.Image = new System.Drawing.Bitmap(Static.rep + "//Ressources//Enregistrer.bmp");
 
                     toolTip1.SetToolTip(button1, "Enregistrer. Raccourcis : " + Static.Parametre.donneTexteSequence(Static.Parametre.titreDemarrerCaptureFlux));
 
                     break;
                 case etatRecording.Stop:
-                    button1.Image?.Dispose();
                     button1.Image = new System.Drawing.Bitmap(Static.rep + "//Ressources//Enregistrer.bmp");
                     break;
                 case etatRecording.Recording:
 
                     hookToucheRaccourcis.setModeArretTouche(Static.Parametre.donnelistArreterCaptureFlux());
 
-                    button1.Image?.Dispose();
                     button1.Image = new System.Drawing.Bitmap(Static.rep + "//Ressources//PauseEnregistrer.bmp");
 
                     toolTip1.SetToolTip(button1, "Mettre en pause. Raccourcis : " + Static.Parametre.donneTexteSequence(Static.Parametre.titreArreterCaptureFlux));
@@ -123,7 +120,6 @@ namespace SimuClickGraph
 
                     hookToucheRaccourcis.setModeArretTouche(Static.Parametre.donnelistDemarrerCaptureFlux());
 
-                    button1.Image?.Dispose();
                     button1.Image = new System.Drawing.Bitmap(Static.rep + "//Ressources//LectureEnregistrer.bmp");
 
                     toolTip1.SetToolTip(button1, "Réenregistrer. Raccourcis : " + Static.Parametre.donneTexteSequence(Static.Parametre.titreDemarrerCaptureFlux));
