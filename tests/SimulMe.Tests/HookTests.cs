@@ -94,14 +94,14 @@ namespace SimulMe.Tests
             Tache.mouse_event(MouseCommand.MOUSEEVENTF_LEFTUP, 0, 0, 0, 0);
             Thread.Sleep(100);
             touche(16, false); touche(16, true); // a
-            Assert.True(attendre(() => hook.sequence.Count(e => e.message == Hook.WM_KEYUP) == 1));
+            Assert.True(attendre(() => { lock (hook.sequence) return hook.sequence.Count(e => e.message == Hook.WM_KEYUP) == 1; }));
             hook.pause();
             touche(17, false); touche(17, true); // z, non enregistré
             Thread.Sleep(200);
             hook.reStart();
             Tache.mouse_event(MouseCommand.MOUSEEVENTF_LEFTDOWN, 0, 0, 0, 0); // le click sur Stop
             Tache.mouse_event(MouseCommand.MOUSEEVENTF_LEFTUP, 0, 0, 0, 0);
-            Assert.True(attendre(() => hook.sequence.Count(e => e.message == Hook.WM_LBUTTONUP) == 2));
+            Assert.True(attendre(() => { lock (hook.sequence) return hook.sequence.Count(e => e.message == Hook.WM_LBUTTONUP) == 2; }));
             hook.stop();
             hook.enleveDernierClickGauche();
 
