@@ -39,7 +39,7 @@ namespace GardaVel
             get
             {
                 if (!colParam.ContainsKey("lvListe")) return false;
-                if (((ListView)(object)colParam["lvListe"]).SelectedIndices.Count > 0) return true;
+                if (((ListView)colParam["lvListe"]).SelectedIndices.Count > 0) return true;
                 return false; 
             }
         }
@@ -57,9 +57,9 @@ namespace GardaVel
             get
             {
                 if(listeTache.Count == 0) return null;
-                if (((ListView)(object)colParam["lvListe"]).SelectedIndices.Count > 0)
+                if (((ListView)colParam["lvListe"]).SelectedIndices.Count > 0)
                 {
-                    return listeTache[((ListView)(object)colParam["lvListe"]).SelectedIndices[0]];
+                    return listeTache[((ListView)colParam["lvListe"]).SelectedIndices[0]];
                 }
                 return null;
             }
@@ -194,7 +194,7 @@ namespace GardaVel
 
             Font font = new Font("Arial", 8, FontStyle.Bold);
             SolidBrush sb = new SolidBrush(Color.Black);
-            g.DrawString("Action :" + NumericUpDownTiming.donneValeurAffichage((decimal)timingMs) + " " + NumericUpDownTiming.donneLibelleAffichage((decimal)timingMs) + "/tch", font, sb, min, min + hauteurZoneAccroche -1);
+            g.DrawString("Action :" + NumericUpDownTiming.donneValeurAffichage(timingMs) + " " + NumericUpDownTiming.donneLibelleAffichage(timingMs) + "/tch", font, sb, min, min + hauteurZoneAccroche -1);
             font = new Font("Arial", 8, FontStyle.Regular);
             int positionCourante = 0;
             for (int i = 0; i < listeTache.Count; i++)
@@ -262,7 +262,7 @@ namespace GardaVel
 
         void generelbTiming()
         {
-            ((Label)(object)colParam["lbTimingDuree"]).Text = ((NumericUpDownTiming)(object)colParam["nupTiming"]).donneLibelleLong();
+            ((Label)colParam["lbTimingDuree"]).Text = ((NumericUpDownTiming)colParam["nupTiming"]).donneLibelleLong();
         }
         
         public override void drawContexte()
@@ -358,9 +358,9 @@ namespace GardaVel
 
         private void bRePlay_Click(object sender, EventArgs e)
         {
-            if (((ListView)(object)colParam["lvListe"]).SelectedIndices.Count > 0)
+            if (((ListView)colParam["lvListe"]).SelectedIndices.Count > 0)
             {
-                int indice = ((ListView)(object)colParam["lvListe"]).SelectedIndices[0];
+                int indice = ((ListView)colParam["lvListe"]).SelectedIndices[0];
                 if (indice >= 0)
                 {
                     if (MessageBox.Show("Souhaitez vous exécuter cette tâche ?", "Confirmation", MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
@@ -384,7 +384,7 @@ namespace GardaVel
         {
             if (colParam.ContainsKey("nupTiming"))
             {
-                timingMs = ((NumericUpDownTiming)(object)colParam["nupTiming"]).donneMillisecond();
+                timingMs = ((NumericUpDownTiming)colParam["nupTiming"]).donneMillisecond();
                 generelbTiming();
                 reDraw();
                 Static.listeOrdre.ajouter(new Ordre(CodeOrdre.contexteDrawn));
@@ -393,13 +393,13 @@ namespace GardaVel
 
         private void tbNomAction_TextChanged(object sender, System.EventArgs e)
         {
-            nom = ((TextBox)(object)colParam["tbNomAction"]).Text;
+            nom = ((TextBox)colParam["tbNomAction"]).Text;
         }
 
         private void bElementBas_Click(object sender, System.EventArgs e)
         {
-            if (((ListView)(object)colParam["lvListe"]).SelectedIndices.Count < 1) return;
-            int indice = ((ListView)(object)colParam["lvListe"]).SelectedIndices[0];
+            if (((ListView)colParam["lvListe"]).SelectedIndices.Count < 1) return;
+            int indice = ((ListView)colParam["lvListe"]).SelectedIndices[0];
             if (indice < listeTache.Count - 1)
             {
                 listeTache[indice].leaveContexte();
@@ -416,8 +416,8 @@ namespace GardaVel
 
         private void bElementHaut_Click(object sender, System.EventArgs e)
         {
-            if (((ListView)(object)colParam["lvListe"]).SelectedIndices.Count < 1) return;
-            int indice = ((ListView)(object)colParam["lvListe"]).SelectedIndices[0];
+            if (((ListView)colParam["lvListe"]).SelectedIndices.Count < 1) return;
+            int indice = ((ListView)colParam["lvListe"]).SelectedIndices[0];
             if (indice > 0)
             {
                 listeTache[indice].leaveContexte();
@@ -434,8 +434,8 @@ namespace GardaVel
 
         private void bMoins_Click(object sender, EventArgs e)
         {
-            if (((ListView)(object)colParam["lvListe"]).SelectedIndices.Count < 1) return;
-            int indice = ((ListView)(object)colParam["lvListe"]).SelectedIndices[0];
+            if (((ListView)colParam["lvListe"]).SelectedIndices.Count < 1) return;
+            int indice = ((ListView)colParam["lvListe"]).SelectedIndices[0];
             listeTache[indice].leaveContexte();
             removeAt(indice);
             if (listeTache.Count > 0)
@@ -454,13 +454,13 @@ namespace GardaVel
 
         void selectIndiceDansLView(int indice)
         {
-            ((ListView)(object)colParam["lvListe"]).SelectedIndices.Clear();
-            ((ListView)(object)colParam["lvListe"]).SelectedIndices.Add(indice);
+            ((ListView)colParam["lvListe"]).SelectedIndices.Clear();
+            ((ListView)colParam["lvListe"]).SelectedIndices.Add(indice);
         }
 
         private int hauteurSectionTache()
         {
-            int hauteurTache = ((ListView)(object)colParam["lvListe"]).Location.Y + ((ListView)(object)colParam["lvListe"]).Size.Height + espaceEntreLigne;
+            int hauteurTache = ((ListView)colParam["lvListe"]).Location.Y + ((ListView)colParam["lvListe"]).Size.Height + espaceEntreLigne;
             return hauteurTache;
         }
 
@@ -491,9 +491,9 @@ namespace GardaVel
                     if(memoIndice < listeTache.Count && memoIndice >=0) listeTache[memoIndice].leaveContexte();
                 }
                 if (colParam.ContainsKey("lvListe"))
-                    if (((ListView)(object)colParam["lvListe"]).SelectedIndices.Count > 0)
+                    if (((ListView)colParam["lvListe"]).SelectedIndices.Count > 0)
                     {
-                        int indice = ((ListView)(object)colParam["lvListe"]).SelectedIndices[0];
+                        int indice = ((ListView)colParam["lvListe"]).SelectedIndices[0];
                         if (indice < listeTache.Count)
                         {
                             memoIndice = indice;
@@ -502,18 +502,18 @@ namespace GardaVel
                         else
                         {
                             memoIndice = -1;
-                            ((ListView)(object)colParam["lvListe"]).SelectedIndices.Clear();
+                            ((ListView)colParam["lvListe"]).SelectedIndices.Clear();
                         }
                     }
             }
             if (colParam.ContainsKey("lvListe"))
             {
-                if (((ListView)(object)colParam["lvListe"]).SelectedIndices.Count > 0)
+                if (((ListView)colParam["lvListe"]).SelectedIndices.Count > 0)
                 {
-                    ((Button)(object)colParam["bRePlay"]).Visible = true;
+                    ((Button)colParam["bRePlay"]).Visible = true;
                 }
                 else
-                    ((Button)(object)colParam["bRePlay"]).Visible = false;
+                    ((Button)colParam["bRePlay"]).Visible = false;
             }
         }
 
@@ -526,9 +526,9 @@ namespace GardaVel
                 {
                     fInvoke.Invoke(new MethodInvoker(() =>
                     {
-                        ((ListView)(object)colParam["lvListe"]).Items[memoIndice] = listeTache[memoIndice].donneListViewItem();
+                        ((ListView)colParam["lvListe"]).Items[memoIndice] = listeTache[memoIndice].donneListViewItem();
                     }));
-                    ((ListView)(object)colParam["lvListe"]).SelectedIndices.Add(memoIndice);
+                    ((ListView)colParam["lvListe"]).SelectedIndices.Add(memoIndice);
                 }
                 reDraw();
                 stopSelectedIndexChange = false;
@@ -545,7 +545,7 @@ namespace GardaVel
                     Tache tch = listeTache[i];
                     fInvoke.Invoke(new MethodInvoker(() =>
                     {
-                        ((ListView)(object)colParam["lvListe"]).Items[i] = tch.donneListViewItem();
+                        ((ListView)colParam["lvListe"]).Items[i] = tch.donneListViewItem();
                     }));
                 }
                 selectIndiceDansLView(memoIndice);
@@ -556,9 +556,9 @@ namespace GardaVel
         public override void reloadContexteCrt()
         {
             base.reloadContexteCrt();
-            if (((ListView)(object)colParam["lvListe"]).SelectedIndices.Count > 0 && memoIndice < ((ListView)(object)colParam["lvListe"]).SelectedIndices[0])
+            if (((ListView)colParam["lvListe"]).SelectedIndices.Count > 0 && memoIndice < ((ListView)colParam["lvListe"]).SelectedIndices[0])
             {
-                int indice = ((ListView)(object)colParam["lvListe"]).SelectedIndices[0];
+                int indice = ((ListView)colParam["lvListe"]).SelectedIndices[0];
                 memoIndice = indice;
                 listeTache[indice].drawContexte();
             }
@@ -801,9 +801,9 @@ namespace GardaVel
             if (listeTache.Count > 0)
             {
                 if (colParam.ContainsKey("lvListe"))
-                    if (((ListView)(object)colParam["lvListe"]).SelectedIndices.Count > 0)
+                    if (((ListView)colParam["lvListe"]).SelectedIndices.Count > 0)
                     {
-                        int indice = ((ListView)(object)colParam["lvListe"]).SelectedIndices[0];
+                        int indice = ((ListView)colParam["lvListe"]).SelectedIndices[0];
                         listeTache[indice].drawLegende(lblLegende);
                     }
             }

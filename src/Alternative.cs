@@ -587,8 +587,8 @@ class Alternative : ZoneGraphique
         {
             if (imageZoomee)
             {
-                int wzoom = (int)((float)((float)pb.Size.Width / (float)bmpARechercher.Size.Width) * 100);
-                int hzoom = (int)((float)((float)pb.Size.Height / (float)bmpARechercher.Size.Height) * 100);
+                int wzoom = (int)((float)pb.Size.Width / bmpARechercher.Size.Width * 100);
+                int hzoom = (int)((float)pb.Size.Height / bmpARechercher.Size.Height * 100);
                 int zoom = Math.Min(wzoom, hzoom);
                 return "Zoom : " + zoom + " %";
             }
@@ -1258,8 +1258,7 @@ class Alternative : ZoneGraphique
     /// <param name="e"></param>
     protected override void pb_MouseMove(object sender, MouseEventArgs e)
     {
-        MouseEventArgs mea = (MouseEventArgs)e;
-        Point pt = new Point(mea.X, mea.Y);
+        Point pt = new Point(e.X, e.Y);
         if (!estLinkableDeclencheur(pt))
         {
             drawedOui = false;
@@ -1286,7 +1285,7 @@ class Alternative : ZoneGraphique
                     this.reDraw();
                     drawedNon = false;
                 }
-                Bitmap bmp = (Bitmap)this.pb.Image;
+                Bitmap bmp = this.pb.Image;
                 Graphics g = Graphics.FromImage(bmp);
                 SolidBrush crtBrush = new SolidBrush(colorFillLinkability);
                 g.FillPolygon(crtBrush, tabPointOui);
@@ -1306,7 +1305,7 @@ class Alternative : ZoneGraphique
                     this.reDraw();
                     drawedOui = false;
                 }
-                Bitmap bmp = (Bitmap)this.pb.Image;
+                Bitmap bmp = this.pb.Image;
                 Graphics g = Graphics.FromImage(bmp);
                 SolidBrush crtBrush = new SolidBrush(colorFillLinkability);
                 g.FillPolygon(crtBrush, tabPointNon);
@@ -1327,7 +1326,7 @@ class Alternative : ZoneGraphique
         {
             if (!linkabilityDrawed)
             {
-                Bitmap bmp = (Bitmap)this.pb.Image;
+                Bitmap bmp = this.pb.Image;
                 Graphics g = Graphics.FromImage(bmp);
                 SolidBrush crtBrush = new SolidBrush(colorFillLinkability);
                 g.FillPolygon(crtBrush, tabPointReception);

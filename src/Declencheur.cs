@@ -232,7 +232,7 @@ public class Declencheur : ZoneGraphique
             Label lblTimingRepetition = addLabel(indente, lblNbRepetition.Bottom + espaceEntreLigne, "Durée d'attente :", "lbTiming", Static.policeTexte);
             NumericUpDownTiming nbTimingRepetition = addNumericUpDownTiming(lblTimingRepetition.Location.X + lblTimingRepetition.Size.Width + 5, lblTimingRepetition.Location.Y, 100, 1000000, 100,1, colParam, "nupTiming", Static.policeTexte);
              nbTimingRepetition.Size = new Size(60, nbTimingRepetition.Size.Height);
-            nbTimingRepetition.setTiming((decimal)timingRepetition);
+            nbTimingRepetition.setTiming(timingRepetition);
 
             Label lblLegendeTiming = addLabel(nbTimingRepetition.Left + nbTimingRepetition.Width + 5, nbTimingRepetition.Top, "s", "lbTimingDuree", Static.policeTexte);
             generelbTiming();
@@ -406,7 +406,7 @@ public class Declencheur : ZoneGraphique
            
 
             g.DrawString(lblPassage, fontRepetition, brushRepetition, xRepetition + bmp.Size.Width + 5, 3);
-            lblPassage = Static.donneTexteDureeHMS((decimal)timingRepetition) + "";
+            lblPassage = Static.donneTexteDureeHMS(timingRepetition) + "";
             Size dimSizeLblTiming = TextRenderer.MeasureText(lblPassage, fontRepetition);
             g.DrawString(lblPassage, fontRepetition, brushRepetition, (largeur - dimSizeLblTiming.Width) / 2 + min, hauteur / 2 - 4);
         }
@@ -514,7 +514,7 @@ public class Declencheur : ZoneGraphique
     {
         if (estLinkableDeclencheur(pt))
         {
-            Bitmap imgCrt = (Bitmap)pb.Image;
+            Bitmap imgCrt = pb.Image;
             Graphics g = Graphics.FromImage(imgCrt);
             SolidBrush Brush = new SolidBrush(colorFillLinkability);
             g.FillPolygon(Brush, tabPointDec);

@@ -226,7 +226,7 @@ public partial class FormParamètres : Form
 
         resetSelectionCC();
 
-        List<CodeClavier> L = (List<CodeClavier>)param.donneListeCléSelectionnée(cbTypeAction.Text);
+        List<CodeClavier> L = param.donneListeCléSelectionnée(cbTypeAction.Text);
         foreach (CodeClavier cc in L)
         {
             int indexTab = Static.dicoCodeToucheInversePaire.Values.ToList().IndexOf(cc);
@@ -324,7 +324,7 @@ public partial class FormParamètres : Form
 
         resetSelectionCC();
 
-        List<CodeClavier> L = (List<CodeClavier>)param.donneListeCléSelectionnée(cbTypeAction.Text);
+        List<CodeClavier> L = param.donneListeCléSelectionnée(cbTypeAction.Text);
         foreach (CodeClavier cc in L)
         {
             int indexTab = Static.dicoCodeToucheInversePaire.Values.ToList().IndexOf(cc);

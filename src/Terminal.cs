@@ -114,7 +114,7 @@ class Terminal : ZoneGraphique
         if (estLinkableReception(pt))
             if (!linkabilityDrawed)
             {
-                Bitmap b = (Bitmap)pb.Image;
+                Bitmap b = pb.Image;
                 Graphics g = Graphics.FromImage(b);
                 SolidBrush sb = new SolidBrush(Color.Black);
                 g.FillEllipse(sb, donneRectangleExt());

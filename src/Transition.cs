@@ -393,8 +393,7 @@ public class Transition : ComposantMacro
     //Gestion de la souris lors destination connue, et qu'elle reste sur un rectangle intermédiaire =>changement du composantOutput, on revient au le curseur normal pour montrer le déplacement de la transition sur le nouveau composant.
     private void rectInt_MouseMove(object sender, MouseEventArgs e)
     {
-        MouseEventArgs eventArgs = (MouseEventArgs)e;
-        Point pArg = new Point(eventArgs.X, eventArgs.Y);
+        Point pArg = new Point(e.X, e.Y);
 
         switch(compSouris)
         {
@@ -715,8 +714,8 @@ public class Transition : ComposantMacro
             {
                 Label lbMode = addLabel(0, lbTiming.Bottom + espaceEntreLigne, "Cette transition doit-elle :", Static.policeTitre2);
                 Panel pMode = addPanel(indente, lbMode.Bottom, "pnlMode");
-                RadioButton rblResetTransitionOui = addRadioButton(0, 0, "remettre à zéro le compteur de l'alternative déclenchée", (bool)_resetTransition, pMode.Controls, "rblResetTransitionOui", Static.policeTexte);
-                RadioButton rblResetTransitionNon = addRadioButton(0, rblResetTransitionOui.Bottom, "ne pas toucher au compteur de l'alternative déclenchée", (bool)!_resetTransition, pMode.Controls, "rblResetTransitionNon", Static.policeTexte);
+                RadioButton rblResetTransitionOui = addRadioButton(0, 0, "remettre à zéro le compteur de l'alternative déclenchée", _resetTransition, pMode.Controls, "rblResetTransitionOui", Static.policeTexte);
+                RadioButton rblResetTransitionNon = addRadioButton(0, rblResetTransitionOui.Bottom, "ne pas toucher au compteur de l'alternative déclenchée", !_resetTransition, pMode.Controls, "rblResetTransitionNon", Static.policeTexte);
                 rblResetTransitionNon.Click += new EventHandler(rblResetTransitionNon_Click);
                 rblResetTransitionOui.Click += new EventHandler(rblResetTransitionNon_Click);
                 posBouton = pMode.Bottom;
