@@ -460,8 +460,7 @@ namespace GardaVel
 
         private int hauteurSectionTache()
         {
-            int hauteurTache = ((ListView)colParam["lvListe"]).Location.Y + ((ListView)colParam["lvListe"]).Size.Height + espaceEntreLigne;
-            return hauteurTache;
+            return ((ListView)colParam["lvListe"]).Location.Y + ((ListView)colParam["lvListe"]).Size.Height + espaceEntreLigne;
         }
 
         private void bAjouter_Click(object sender, EventArgs e)
@@ -611,8 +610,7 @@ namespace GardaVel
             if (estLinkableDeclencheur(click))
             {
                 _lienSortant = tr;
-                Point p = donnePointOutput();
-                return p;
+                return donnePointOutput();
             }
             else
                 return new Point(-1, -1);

@@ -1618,8 +1618,7 @@ class Alternative : ZoneGraphique
             ts.ajouteHeritier(this, descendance);
             for (int i = 0; i < descendance.Count; i++)
             {
-                ComposantMacro cmi = descendance[i];
-                cmi.inscritDescendance(ts);
+                descendance[i].inscritDescendance(ts);
             }
         }
     }

@@ -39,8 +39,7 @@ public class ControlContainer:PictureBox
     }
     void sortList()
     {
-        JbControlComparer ct = new JbControlComparer();
-        listControl.Sort(ct);
+        listControl.Sort(new JbControlComparer());
     }
     void ControlContainer_Paint(object sender, PaintEventArgs e)
     {

@@ -620,8 +620,7 @@ public class Declencheur : ZoneGraphique
             dest = new DateTime(now.Year, now.Month, now.Day, horaire.Hour, horaire.Minute, horaire.Second);
             if (now > dest) // si l'heure demandée est déjà passée, c'est un jour de plus
             {
-                TimeSpan ts = new TimeSpan(1, 0, 0, 0);
-                dest += ts;
+                dest += new TimeSpan(1, 0, 0, 0);
             }
         }
         else dest = horaire;

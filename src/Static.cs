@@ -660,8 +660,7 @@ class Static
     {
         Point v = new Point(pt1.X - pt2.X, pt1.Y - pt2.Y);
         double distanceD = Math.Sqrt(v.X*v.X + v.Y * v.Y);
-        double distanceDD = Math.Min(distanceD, Math.Abs(v.X) + Math.Abs(v.Y));
-        return distanceDD;
+        return Math.Min(distanceD, Math.Abs(v.X) + Math.Abs(v.Y));
     }
     #endregion
 
@@ -920,10 +919,8 @@ class Static
     /// <returns></returns>
     public static Boolean existeNoeudXml(XPathNavigator xmlNav, String requete)
     {
-        bool appartenir = false;
         XPathNodeIterator iterateur = xmlNav.Select(requete);
-        appartenir = iterateur.MoveNext();
-        return appartenir;
+        return iterateur.MoveNext();
     }
     /// <summary>
     /// Permet de récupérer le contenu d'un noeud + les éventuelles sous-balises. ex:"este/text/Hello" + "world!"
@@ -935,8 +932,7 @@ class Static
     {
         XPathNodeIterator iterateur = xmlNav.Select(requete);
         iterateur.MoveNext();
-        string iterateur1 = (iterateur.Current.InnerXml);
-        return iterateur1;
+        return iterateur.Current.InnerXml;
     }
     /// <summary>
     /// Permet de récupérer sous forme de string le contenu du premier noeud retrounué par la requête. 
@@ -949,8 +945,7 @@ class Static
         XPathNodeIterator iterateur = xmlNav.Select(requete);
         if (iterateur.MoveNext())
         {
-            string s = iterateur.Current.Value.Trim();
-            return s;
+            return iterateur.Current.Value.Trim();
         }
         else
             return null;
@@ -1047,8 +1042,7 @@ class Static
 
     public static Point multPoint(Point pt1, double valeur)
     {
-        Point pt2 = new Point((int)(pt1.X * valeur), (int)(pt1.Y * valeur));
-        return pt2;
+        return new Point((int)(pt1.X * valeur), (int)(pt1.Y * valeur));
     }
 
     /// <summary>

@@ -850,8 +850,7 @@ public class Transition : ComposantMacro
         {
             for (int i = 1, tgt=listeLigne.Count; i < tgt; i++)
             {
-                Point ptTemp = listeLigne[i].EndPoint;
-                Static.etendreRectangleToPoint(ref rectangle, ptTemp);
+                Static.etendreRectangleToPoint(ref rectangle, listeLigne[i].EndPoint);
             }
         }
         return rectangle;

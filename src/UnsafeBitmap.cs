@@ -252,8 +252,7 @@ using System.Drawing;
         public unsafe PixelData GetPixel(int x, int y)
         {
 
-            PixelData returnValue = *PixelAt(x, y);
-            return returnValue;
+            return *PixelAt(x, y);
         }
 
         /// <summary>
@@ -268,8 +267,7 @@ using System.Drawing;
         {
             if (colour.alpha > 0)
             {
-                PixelData* pixel = PixelAt(x, y);
-                *pixel = colour;
+                *PixelAt(x, y) = colour;
             }
         }
 
