@@ -408,7 +408,7 @@ namespace GardaVel
                 reDraw();
                 reloadContexteCrt();
                 makeOutputRedrawLinkability();
-                moveLinkabillity();
+                moveLinkability();
                 recalculePositionClickOutput();
                 selectIndiceDansLView(indice + 1);
             }
@@ -426,7 +426,7 @@ namespace GardaVel
                 reDraw();
                 reloadContexteCrt();
                 makeOutputRedrawLinkability();
-                moveLinkabillity();
+                moveLinkability();
                 recalculePositionClickOutput();
                 selectIndiceDansLView(indice- 1);
             }
@@ -448,7 +448,7 @@ namespace GardaVel
             reDraw();
             reloadContexteCrt();
             makeOutputRedrawLinkability();
-            moveLinkabillity();
+            moveLinkability();
             recalculePositionClickOutput();
         }
 
@@ -470,7 +470,7 @@ namespace GardaVel
             reloadContexteCrt();
             selectIndiceDansLView(listeTache.Count - 1);
             makeOutputRedrawLinkability();
-            moveLinkabillity();
+            moveLinkability();
             recalculePositionClickOutput();
         }
 
@@ -605,7 +605,7 @@ namespace GardaVel
             return new Point((pointContours[8].X + pointContours[7].X) / 2 + pb.Location.X, (pointContours[8].Y + pointContours[7].Y) / 2 + pb.Location.Y);
         }
 
-        public override Point attacherOuput(Transition tr, Point click)
+        public override Point attacherOutput(Transition tr, Point click)
         {
             if (estLinkableDeclencheur(click))
             {
@@ -647,11 +647,11 @@ namespace GardaVel
             if (tr == _lienSortant) _lienSortant = null;
         }
 
-        protected override void moveLinkabillity()
+        protected override void moveLinkability()
         {
             if (lienSortantUtilise)
                 _lienSortant.setPositionInitiale(donnePointOutput());
-            base.moveLinkabillity();
+            base.moveLinkability();
         }
 
         public override void drawLinkability(Point pt)

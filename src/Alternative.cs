@@ -288,7 +288,7 @@ class Alternative : ZoneGraphique
     /// <summary>
     /// Redonne vrai si on est en mode image multipleà rechercher.
     /// </summary>
-    public bool estImagesMultipldes
+    public bool estImagesMultiples
     {
         get
         {
@@ -634,7 +634,7 @@ class Alternative : ZoneGraphique
 
         RadioButton rbDureeDernierPassage = addRadioButton(0, rbPassageDuréeExecution.Location.Y + rbPassageDuréeExecution.Size.Height, "tous les certains temps", estDureeDernierPassage, pnlMode.Controls, "rbDureeDernierPassage", Static.policeTexte);
         rbDureeDernierPassage.Click += changementBr;
-        RadioButton rbListeImageMultiple = addRadioButton(0, rbDureeDernierPassage.Location.Y + rbDureeDernierPassage.Size.Height, "présent dans la liste", estImagesMultipldes, pnlMode.Controls, "rbListeImage", Static.policeTexte);
+        RadioButton rbListeImageMultiple = addRadioButton(0, rbDureeDernierPassage.Location.Y + rbDureeDernierPassage.Size.Height, "présent dans la liste", estImagesMultiples, pnlMode.Controls, "rbListeImage", Static.policeTexte);
         rbListeImageMultiple.Click += changementBr;
         switch (mode)
         {
@@ -1128,7 +1128,7 @@ class Alternative : ZoneGraphique
     /// <param name="tr">Lien à attacher</param>
     /// <param name="click">Position de la souris</param>
     /// <returns></returns>
-    public override Point attacherOuput(Transition tr, Point click)
+    public override Point attacherOutput(Transition tr, Point click)
     {
         if (estLinkableDeclencheur(click))
         {
@@ -1222,13 +1222,13 @@ class Alternative : ZoneGraphique
     /// <summary>
     /// Déplace les entrées sorties au mieux
     /// </summary>
-    protected override void moveLinkabillity()
+    protected override void moveLinkability()
     {
         if (lienSortantUtiliseOui)
             lienSortantOui.setPositionInitiale(donnePointOutputOui());
         if (lienSortantUtiliseNon)
             lienSortantNon.setPositionInitiale(donnePointOutputNon());
-        base.moveLinkabillity();
+        base.moveLinkability();
     }
     /// <summary>
     /// Donne la figure de la zone

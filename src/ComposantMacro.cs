@@ -190,8 +190,8 @@ public class ComposantMacro : AZoneParam {
 					bool resetTransition;
 					if (!bool.TryParse(Static.interrogeXml(xmlNav, "/Scenario/composantMacro[indice=" + indiceComposant + "]/_resetTransition"), out resetTransition)) resetTransition = false;
 					Point click1 = new Point(x, y);
-					int indiceOuput = int.Parse(Static.interrogeXml(xmlNav, "/Scenario/composantMacro[indice=" + indiceComposant + "]/indiceComposantOutput"));
-					if (indiceOuput >= 0) {
+					int indiceOutput = int.Parse(Static.interrogeXml(xmlNav, "/Scenario/composantMacro[indice=" + indiceComposant + "]/indiceComposantOutput"));
+					if (indiceOutput >= 0) {
 						Transition trans = new Transition(_colParam, _fInvoke, _tp, _sc, (ZoneGraphique)dicoIndiceComposant[indiceInput], click1, _scenar);
 						trans.resetTransition = resetTransition;
 						trans.timing = int.Parse(Static.interrogeXml(xmlNav, "/Scenario/composantMacro[indice=" + indiceComposant + "]/timingMs"));
@@ -201,7 +201,7 @@ public class ComposantMacro : AZoneParam {
 						click1 = new Point(x, y);
 
 						trans.nom = nom;
-						trans.addDestination((ZoneGraphique)dicoIndiceComposant[indiceOuput], click1);
+						trans.addDestination((ZoneGraphique)dicoIndiceComposant[indiceOutput], click1);
 
 						foreach (int lineNumber in Static.iteratorXml(xmlNav, "/Scenario/composantMacro[indice=" + indiceComposant + "]/ligne[indice=ITERATOR]/indice")) {
 							x = int.Parse(Static.interrogeXml(xmlNav, "/Scenario/composantMacro[indice=" + indiceComposant + "]/ligne[indice=" + lineNumber + "]/coordonnees/X"));

@@ -67,7 +67,7 @@ public class ControlContainer:PictureBox
                 {
                     if (control is JbImage)
                     {
-                        if (rectScreen.IntersectsWith(control.donneRectange()))
+                        if (rectScreen.IntersectsWith(control.donneRectangle()))
                         {
                             JbImage bmp = (JbImage)control;
                             if (bmp.Image != null)

@@ -452,7 +452,7 @@ public class Declencheur : ZoneGraphique
         return new Point(pb.Location.X + largeur / 2, pb.Location.Y + hauteur - 1 - min);
     }
 
-    public override Point attacherOuput(Transition tr, Point click)
+    public override Point attacherOutput(Transition tr, Point click)
     {
         _lienSortant = tr;
         return donnePointOutput();
@@ -492,7 +492,7 @@ public class Declencheur : ZoneGraphique
        
     }
 
-    protected override void moveLinkabillity()
+    protected override void moveLinkability()
     {
         if (lienSortantUtilise) lienSortant.setPositionInitiale(donnePointOutput());
     }

@@ -747,7 +747,7 @@ public partial class FPrincipale : Form
         Tache tache = action.TacheAct;
         if (tache == null)
         {
-            afficherMessage(Message.msgActionPAsVide);
+            afficherMessage(Message.msgActionPasVide);
             return;
         }
         // le détail de chaque ligne de "Vous pouvez :", dans l'ordre du message

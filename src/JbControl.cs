@@ -9,9 +9,9 @@ public class JbControlComparer : IComparer<JbControl>
 
     public int Compare(JbControl x, JbControl y)
     {
-        if (x.Depht > y.Depht)
+        if (x.Depth > y.Depth)
             return 1;
-        if (x.Depht < y.Depht)
+        if (x.Depth < y.Depth)
             return -1;
         return 0;
     }
@@ -25,7 +25,7 @@ public class JbControl
     public delegate void KeyEventHandler(object sender, System.Windows.Forms.KeyEventArgs kea);
     public delegate void MouseEventHandler(object sender, System.Windows.Forms.MouseEventArgs ea);
 
-    protected int _Depht;
+    protected int _Depth;
     protected Color _BackColor;
 
     public EventHandler Click;
@@ -45,18 +45,18 @@ public class JbControl
     {
         _BackColor = Color.White;
         _Visible = true;
-        _Depht = 0;
+        _Depth = 0;
     }
 
-    public int Depht
+    public int Depth
     {
         get
         {
-            return _Depht;
+            return _Depth;
         }
         set
         {
-            _Depht = value;
+            _Depth = value;
         }
     }
     public Color BackColor
@@ -130,7 +130,7 @@ public class JbControl
     {
         return false;
     }
-    public virtual Rectangle donneRectange()
+    public virtual Rectangle donneRectangle()
     {
         return new Rectangle(-10, -10, 0, 0);
     }
@@ -155,7 +155,7 @@ public class JbImage : JbControl
     public JbImage()
         : base()
     {
-        _Depht = 2;
+        _Depth = 2;
     }
     public override Size Size
     {
@@ -265,7 +265,7 @@ public class JbImage : JbControl
         return false;
     }
 
-    public override Rectangle donneRectange()
+    public override Rectangle donneRectangle()
     {
         return new Rectangle(Location, Size);
     }
@@ -365,7 +365,7 @@ class JbLigne : JbControl
     {
         _Enabled = false;
         _BorderColor = Color.Black;
-        _Depht = 1;
+        _Depth = 1;
         recalculeDimension();
     }
     void recalculeDimension()

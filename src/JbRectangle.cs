@@ -12,7 +12,7 @@ public class JbRectangle : JbImage
         : base()
     {
         _Location = new Point(x, y);
-        _Depht = 3;
+        _Depth = 3;
         FillColor = Color.Black;
     }
 

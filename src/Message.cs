@@ -260,7 +260,7 @@ class Message
         }
     }
 
-    public static Message msgActionPAsVide
+    public static Message msgActionPasVide
     {
         get
         {

@@ -117,8 +117,8 @@ class Static
         #endregion
     }
 
-    public static string exePathe = System.Environment.GetCommandLineArgs()[0];
-    public static string rep = System.IO.Path.GetDirectoryName(exePathe);
+    public static string exePath = System.Environment.GetCommandLineArgs()[0];
+    public static string rep = System.IO.Path.GetDirectoryName(exePath);
 
     public static Font policeTitre1 = new Font("Microsoft Sans Serif", 12, FontStyle.Bold, GraphicsUnit.Point);
     public static Font policeTitre2 = new Font("Microsoft Sans Serif", 10, FontStyle.Underline, GraphicsUnit.Point);
@@ -152,10 +152,10 @@ class Static
             float pentU = (float)vecU.Y / vecU.X;
 
             float b1 = ptV1.Y - pentV * ptV1.X;
-            float B2 = ptU1.Y - pentU * ptU1.X;
+            float b2 = ptU1.Y - pentU * ptU1.X;
             if (pentV == pentU)
-                return b1 == B2 && Math.Max(ptV1.X, ptV2.X) >= Math.Min(ptU1.X, ptU2.X) && Math.Min(ptV1.X, ptV2.X) <= Math.Max(ptU1.X, ptU2.X);
-            float x = (B2 - b1) / (pentV - pentU);
+                return b1 == b2 && Math.Max(ptV1.X, ptV2.X) >= Math.Min(ptU1.X, ptU2.X) && Math.Min(ptV1.X, ptV2.X) <= Math.Max(ptU1.X, ptU2.X);
+            float x = (b2 - b1) / (pentV - pentU);
             return x >= Math.Max(Math.Min(ptV1.X, ptV2.X), Math.Min(ptU1.X, ptU2.X)) && x <= Math.Min(Math.Max(ptV1.X, ptV2.X), Math.Max(ptU1.X, ptU2.X));
         }
         else
@@ -794,10 +794,10 @@ class Static
         }
         return listeIndice;
     }
-    public static string donneValeurParametre(String chaineMaitre, String chaineRercherchée, int indiceDebutChaineRecherchée)
+    public static string donneValeurParametre(String chaineMaitre, String chaineRecherchée, int indiceDebutChaineRecherchée)
     {
         String chaineIndiciaire = "value=\"";
-        int indice1 = chaineMaitre.IndexOf(chaineIndiciaire, indiceDebutChaineRecherchée + chaineRercherchée.Length);
+        int indice1 = chaineMaitre.IndexOf(chaineIndiciaire, indiceDebutChaineRecherchée + chaineRecherchée.Length);
         int indice2 = chaineMaitre.IndexOf("\"", indice1 + chaineIndiciaire.Length);
         string valeur = chaineMaitre.Substring(indice1 + chaineIndiciaire.Length, indice2 - (indice1 + chaineIndiciaire.Length));
         return valeur.Trim();
@@ -1035,7 +1035,7 @@ class Static
         return new Point(pt1.X + pt2.X, pt1.Y + pt2.Y);
     }
 
-    public static Point deffPoint(Point pt1, Point pt2)
+    public static Point diffPoint(Point pt1, Point pt2)
     {
         return new Point(pt1.X - pt2.X, pt1.Y - pt2.Y);
     }

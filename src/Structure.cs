@@ -528,9 +528,9 @@ namespace SimuClickGraph
                             if (pDepart.X != pArrivee.X)
                             {
                                 int nouvY = donneYCouloirDepart(posDep.y, posDep.x, posArr.x);
-                                t.instertPoint(0, new Point(pDepart.X, nouvY));
-                                t.instertPoint(1, new Point(pArrivee.X, nouvY));
-                                t.instertPoint(2, new Point(pArrivee.X, nouvY));
+                                t.insertPoint(0, new Point(pDepart.X, nouvY));
+                                t.insertPoint(1, new Point(pArrivee.X, nouvY));
+                                t.insertPoint(2, new Point(pArrivee.X, nouvY));
                             }
                             else
                             {
@@ -550,10 +550,10 @@ namespace SimuClickGraph
                             if (encombrement)
                             {
                                 int nouvX = donneXCouloir(posDep.x, pDepart.X, posDep.y, posArr.y);
-                                t.instertPoint(0, new Point(pDepart.X, couloirHautY));
-                                t.instertPoint(1, new Point(nouvX, couloirHautY));
-                                t.instertPoint(2, new Point(nouvX, couloirBasY));
-                                t.instertPoint(3, new Point(pArrivee.X, couloirBasY));
+                                t.insertPoint(0, new Point(pDepart.X, couloirHautY));
+                                t.insertPoint(1, new Point(nouvX, couloirHautY));
+                                t.insertPoint(2, new Point(nouvX, couloirBasY));
+                                t.insertPoint(3, new Point(pArrivee.X, couloirBasY));
                             }
                             else
                             {
@@ -562,9 +562,9 @@ namespace SimuClickGraph
                                 if (pDepart.X != pArrivee.X)
                                 {
                                     int nouvY = donneYCouloirDepart(posDep.y, posDep.x, posArr.x);
-                                    t.instertPoint(0, new Point(pDepart.X, nouvY));
-                                    t.instertPoint(1, new Point(pArrivee.X, nouvY));
-                                    t.instertPoint(2, new Point(pArrivee.X, nouvY));
+                                    t.insertPoint(0, new Point(pDepart.X, nouvY));
+                                    t.insertPoint(1, new Point(pArrivee.X, nouvY));
+                                    t.insertPoint(2, new Point(pArrivee.X, nouvY));
                                 }
                                 else
                                 {
@@ -587,10 +587,10 @@ namespace SimuClickGraph
                         {
                             nouvX = donneXCouloir(posDep.x, pDepart.X, posDep.y, posArr.y);
                         }
-                        t.instertPoint(0, new Point(pDepart.X, couloirHautY));
-                        t.instertPoint(1, new Point(nouvX, couloirHautY));
-                        t.instertPoint(2, new Point(nouvX, couloirBasY));
-                        t.instertPoint(3, new Point(pArrivee.X, couloirBasY));
+                        t.insertPoint(0, new Point(pDepart.X, couloirHautY));
+                        t.insertPoint(1, new Point(nouvX, couloirHautY));
+                        t.insertPoint(2, new Point(nouvX, couloirBasY));
+                        t.insertPoint(3, new Point(pArrivee.X, couloirBasY));
                     }
 
                 }
@@ -606,10 +606,10 @@ namespace SimuClickGraph
                     {
                         nouvX = donneXCouloirDroite(posArr.x, posDep.y, posArr.y);
                     }
-                    t.instertPoint(0, new Point(pDepart.X, couloirHautY));
-                    t.instertPoint(1, new Point(nouvX, couloirHautY));
-                    t.instertPoint(2, new Point(nouvX, couloirBasY));
-                    t.instertPoint(3, new Point(pArrivee.X, couloirBasY));
+                    t.insertPoint(0, new Point(pDepart.X, couloirHautY));
+                    t.insertPoint(1, new Point(nouvX, couloirHautY));
+                    t.insertPoint(2, new Point(nouvX, couloirBasY));
+                    t.insertPoint(3, new Point(pArrivee.X, couloirBasY));
 
 
                 }

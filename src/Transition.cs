@@ -92,7 +92,7 @@ public class Transition : ComposantMacro
         listeLigne = new List<JbLigne>();
         listeRectangleIntermédiaire = new List<JbRectangle>();
 
-        Point coordRectangleInput = composantInput.attacherOuput(this, click);
+        Point coordRectangleInput = composantInput.attacherOutput(this, click);
         //Creation du rectangle sur le composant
         RectangleInput = new JbRectangle(coordRectangleInput.X - coteRectangle / 2, coordRectangleInput.Y - coteRectangle / 2);
         RectangleInput.FillColor = Color.Black;
@@ -113,18 +113,18 @@ public class Transition : ComposantMacro
     private JbLigne addLigneIntermediare(int x1, int y1, int x2, int y2)
     {
         JbLigne ligne = new JbLigne(x1, y1, x2, y2);
-        ligne.Click += CLSCompliantAttribute_Click;
-        ligne.DoubleClick += CLSCompliantAttribute_DoubleClick;
+        ligne.Click += ligne_Click;
+        ligne.DoubleClick += ligne_DoubleClick;
         ligne.SelectionColor = Color.Transparent;
         ligne.BorderColor = Static.NextColor(compteurTransition);
-        ligne.KeyDown += new JbControl.KeyEventHandler(CLSCompliantAttribute_KeyDown);
+        ligne.KeyDown += new JbControl.KeyEventHandler(ligne_KeyDown);
 
         sc.Add(ligne);
         return ligne;
     }
 
     //Gestion des touches sur une ligne, notamment la touche SUPPR pour l'effacer, et donc effacer la transition
-    private void CLSCompliantAttribute_KeyDown(object sender, KeyEventArgs e)
+    private void ligne_KeyDown(object sender, KeyEventArgs e)
     {
         if (e.KeyCode == Keys.Delete)
         {
@@ -164,7 +164,7 @@ public class Transition : ComposantMacro
                 ptStart = listeLigne[listeLigne.Count - 2].StartPoint;
             }
         }
-        Point vecteur = Static.deffPoint(ptEnd, ptStart);
+        Point vecteur = Static.diffPoint(ptEnd, ptStart);
         double distance = Static.distanceEntrePoint(new Point(0, 0), vecteur);
 
         if (distance >= 2)
@@ -230,7 +230,7 @@ public class Transition : ComposantMacro
     }
 
     //Insère un point à l'indice "indice" à la position "pt"
-    public void instertPoint(int indice, Point pt)
+    public void insertPoint(int indice, Point pt)
     {
         Point mouse = pt;
         JbRectangle rectInt = new JbRectangle(mouse.X - coteRectangle / 2, mouse.Y - coteRectangle / 2);
@@ -267,7 +267,7 @@ public class Transition : ComposantMacro
     }
 
     //Double clicker sur une ligne permet d'ajouter un point sur la transition
-    private void CLSCompliantAttribute_DoubleClick(object sender, EventArgs e)
+    private void ligne_DoubleClick(object sender, EventArgs e)
     {
         if (compSouris == ComportementSouris.Selection)
         {
@@ -286,7 +286,7 @@ public class Transition : ComposantMacro
                     int indice = listeLigne.IndexOf(tmpLigne);
 
                     
-                    instertPoint(indice, p);
+                    insertPoint(indice, p);
                 }
             }
         }
@@ -365,7 +365,7 @@ public class Transition : ComposantMacro
         rectInt.MouseDown += rectInt_MouseDown;
         rectInt.MouseUp += rectInt_MouseUp;
         rectInt.MouseMove += rectInt_MouseMove;
-        rectInt.KeyDown += new JbControl.KeyEventHandler(CLSCompliantAttribute_KeyDown);
+        rectInt.KeyDown += new JbControl.KeyEventHandler(ligne_KeyDown);
         rectInt.FillColor = Color.Black;
 
         fInvoke.Invoke(new MethodInvoker(delegate()
@@ -469,7 +469,7 @@ public class Transition : ComposantMacro
     }
 
     //Gestion d'un click sur le composant Transition - juste pour la sélection avec click gauche
-    private void CLSCompliantAttribute_Click(object sender, EventArgs e)
+    private void ligne_Click(object sender, EventArgs e)
     {
         MouseEventArgs eventArgs = (MouseEventArgs)e;
         Point pArg = new Point(eventArgs.X, eventArgs.Y);
@@ -722,9 +722,9 @@ public class Transition : ComposantMacro
             }
         }
 
-        Button bRePLay = addButton(lbTiming.Location.X, posBouton + espaceEntreLigne, "Interpréter depuis cette transition", colParam, "bRePlay");
-        bRePLay.Click += new EventHandler(bRePlay_Click);
-        tp.SetToolTip(bRePLay, "Rejouer la séquence immédiatement");
+        Button bRePlay = addButton(lbTiming.Location.X, posBouton + espaceEntreLigne, "Interpréter depuis cette transition", colParam, "bRePlay");
+        bRePlay.Click += new EventHandler(bRePlay_Click);
+        tp.SetToolTip(bRePlay, "Rejouer la séquence immédiatement");
         
         base.drawContexte();
     }

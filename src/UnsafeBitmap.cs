@@ -154,14 +154,14 @@ using System.Drawing;
             }
         }
 
-        public unsafe bool Compare(int x, int y, PixelData pixeToCompare)
+        public unsafe bool Compare(int x, int y, PixelData pixelToCompare)
         {
-            PixelData pixless = *PixelAt(x, y);
-            if (pixeToCompare.alpha != 255)
+            PixelData pixel = *PixelAt(x, y);
+            if (pixelToCompare.alpha != 255)
                 return true;
             else
             {
-                if (pixless.blue == pixeToCompare.blue && pixless.red == pixeToCompare.red && pixless.green == pixeToCompare.green)
+                if (pixel.blue == pixelToCompare.blue && pixel.red == pixelToCompare.red && pixel.green == pixelToCompare.green)
                     return true;
                 else
                     return false;

@@ -28,7 +28,7 @@ public class ZoneGraphique:ComposantMacro
     public override void deplacementRelatif(int x, int y)
     {
        pb.Location= Static.addPoint(pb.Location,new Point(x,y));
-       moveLinkabillity();
+       moveLinkability();
        for (int i = 0; i < listInput.Count; i++)
 	    {
          listInput[i].makeInputRedrawLinkability();
@@ -44,7 +44,7 @@ public class ZoneGraphique:ComposantMacro
         {
             pb.Location = new Point(x - pb.Size.Width / 2, y - pb.Size.Height / 2);
         }));
-        moveLinkabillity();
+        moveLinkability();
         for (int i = 0; i < listInput.Count; i++)
         {
             listInput[i].makeInputRedrawLinkability();
@@ -60,7 +60,7 @@ public class ZoneGraphique:ComposantMacro
         {
             pb.Location = new Point(x - pb.Size.Width / 2, y);
         }));
-        moveLinkabillity();
+        moveLinkability();
         for (int i = 0; i < listInput.Count; i++)
         {
             listInput[i].makeInputRedrawLinkability();
@@ -150,7 +150,7 @@ public class ZoneGraphique:ComposantMacro
         base.remove(scenar);
     }
     
-    protected virtual void moveLinkabillity()
+    protected virtual void moveLinkability()
     {
 
         int i = 0;
@@ -483,7 +483,7 @@ public class ZoneGraphique:ComposantMacro
         return new Point(0, 0);
     }
 
-    public virtual Point attacherOuput(Transition tr, Point click)
+    public virtual Point attacherOutput(Transition tr, Point click)
     {
         return new Point(0, 0);
     }

@@ -4,17 +4,17 @@ class ubBitmapZoom:UnsafeBitmap
 {
     int maxCarreauWidth;
     int maxCarreauHeight;
-    int eppaisseurCarreau;
+    int epaisseurCarreau;
     int carreauX;
     int carreauY;
     int topCarreauX;
     int topCarreauY;
     UnsafeBitmap usfFond;
 
-    public ubBitmapZoom(Bitmap bmp, int _maxCarreauWidth, int _maxCarreauHeight, int _eppaisseurCarreau):
+    public ubBitmapZoom(Bitmap bmp, int _maxCarreauWidth, int _maxCarreauHeight, int _epaisseurCarreau):
         base(bmp)
     {
-        eppaisseurCarreau=_eppaisseurCarreau;
+        epaisseurCarreau=_epaisseurCarreau;
         carreauX=0;
         carreauY=0;
         maxCarreauWidth=_maxCarreauWidth;
@@ -29,7 +29,7 @@ class ubBitmapZoom:UnsafeBitmap
         else
             topCarreauY=bmp.Height;//calcul des éléments à afficher en Y
 
-        usfFond=new UnsafeBitmap(topCarreauX*(eppaisseurCarreau+1)+1, topCarreauY*(eppaisseurCarreau+1)+1);
+        usfFond=new UnsafeBitmap(topCarreauX*(epaisseurCarreau+1)+1, topCarreauY*(epaisseurCarreau+1)+1);
         drawFrame();
         drawGrid();
     }
@@ -37,13 +37,13 @@ class ubBitmapZoom:UnsafeBitmap
     void drawFrame()
     {
         for(int i=1; i<=topCarreauX ; i++ ){
-            usfFond.drawVLigne(i*(eppaisseurCarreau+1),Color.Black);
+            usfFond.drawVLigne(i*(epaisseurCarreau+1),Color.Black);
         }
         usfFond.drawVLigne(0, Color.Black);
         
 
         for(int i=1; i<=topCarreauY ; i++ ){
-            usfFond.drawHLigne(i*(eppaisseurCarreau+1),Color.Black);
+            usfFond.drawHLigne(i*(epaisseurCarreau+1),Color.Black);
         }
         usfFond.drawHLigne(0,Color.Black);
     }
@@ -97,7 +97,7 @@ class ubBitmapZoom:UnsafeBitmap
         drawGrid();
     }
 
-    void drawPixelGride(int xGrid,int yGrid,int x, int y)
+    void drawPixelGrid(int xGrid,int yGrid,int x, int y)
     {
         PixelData pix=GetPixel(x, y);
         PixelData pix2= new PixelData();
@@ -111,20 +111,20 @@ class ubBitmapZoom:UnsafeBitmap
         pix3.red=255;
         pix3.green=0;
         pix3.blue=0;
-        for (int i = 0; i < eppaisseurCarreau; i++)
+        for (int i = 0; i < epaisseurCarreau; i++)
         {
-            for (int j = 0; j < eppaisseurCarreau; j++)
+            for (int j = 0; j < epaisseurCarreau; j++)
             {
                 if (pix.alpha == 1)
                 {
                     if ((i + j) % 2 == 0)
-                        usfFond.SetPixel(xGrid * (eppaisseurCarreau + 1) + 1 + i, yGrid * (eppaisseurCarreau + 1) + 1 + j, pix2);
+                        usfFond.SetPixel(xGrid * (epaisseurCarreau + 1) + 1 + i, yGrid * (epaisseurCarreau + 1) + 1 + j, pix2);
                     else
-                        usfFond.SetPixel(xGrid * (eppaisseurCarreau + 1) + 1 + i, yGrid * (eppaisseurCarreau + 1) + 1 + j, pix3);
+                        usfFond.SetPixel(xGrid * (epaisseurCarreau + 1) + 1 + i, yGrid * (epaisseurCarreau + 1) + 1 + j, pix3);
                 }
                 else
                 {
-                    usfFond.SetPixel(xGrid * (eppaisseurCarreau + 1) + 1 + i, yGrid * (eppaisseurCarreau + 1) + 1 + j, pix);
+                    usfFond.SetPixel(xGrid * (epaisseurCarreau + 1) + 1 + i, yGrid * (epaisseurCarreau + 1) + 1 + j, pix);
                 }
             }
         }
@@ -136,7 +136,7 @@ class ubBitmapZoom:UnsafeBitmap
         for(int i=carreauX;i<topCarreauX+carreauX;i++){
             for(int j=carreauY;j<topCarreauY+carreauY;j++)
             {
-                drawPixelGride(i-carreauX,j-carreauY,i,j);
+                drawPixelGrid(i-carreauX,j-carreauY,i,j);
             }
         }
         usfFond.UnlockBitmap();
@@ -162,14 +162,14 @@ class ubBitmapZoom:UnsafeBitmap
     {
         get
         {
-            return topCarreauX * (eppaisseurCarreau + 1) + 1;
+            return topCarreauX * (epaisseurCarreau + 1) + 1;
         }
     }
     public int height
     {
         get
         {
-            return topCarreauY * (eppaisseurCarreau + 1) + 1;
+            return topCarreauY * (epaisseurCarreau + 1) + 1;
         }
     }
 }
