@@ -90,10 +90,10 @@ public class AZoneParam
         leavingContexte = false;
     }
 
-    protected Label addLabel(int x, int y, string text, Font police, Color backColor)
+    protected Label addLabel(int x, int y, string text, Font police, Color couleurTexte)
     {
         Label lb = addLabel(x, y, text, police);
-        lb.ForeColor = backColor;
+        lb.ForeColor = couleurTexte;
         return lb;
     }
 
@@ -241,10 +241,10 @@ public class AZoneParam
     /// <summary>
     /// add an input box with value text
     /// </summary>
-    protected TextBox addInputBox(int x, int y, string text, Control.ControlCollection coll, String name, System.Drawing.Font police, int width, System.Drawing.Color borderColor)
+    protected TextBox addInputBox(int x, int y, string text, Control.ControlCollection coll, String name, System.Drawing.Font police, int width, System.Drawing.Color couleurTexte)
     {
         TextBox tb = addInputBox(x, y, text, coll, name, police, width);
-        tb.ForeColor = borderColor;
+        tb.ForeColor = couleurTexte;
         return tb;
     }
 

@@ -111,7 +111,7 @@ class Alternative : ZoneGraphique
     /// <summary>
     /// Horaire du dernier passage par la sortie oui (mode dureeDernierPassage)
     /// </summary>
-    private DateTime premierPassage = new DateTime(1, 1, 1, 0, 0, 0);
+    private DateTime dernierPassageOui = new DateTime(1, 1, 1, 0, 0, 0);
     /// <summary>
     /// Nombre de passages effectués (mode compteur)
     /// </summary>
@@ -1472,23 +1472,23 @@ class Alternative : ZoneGraphique
                 else
                     return lienSortantNon;
             case modeAlternative.dureeDernierPassage:
-                TimeSpan ts = (DateTime.Now - premierPassage);
+                TimeSpan ts = (DateTime.Now - dernierPassageOui);
                 if (ts.TotalMilliseconds <= _dureeMillisecond)
                 {
-                    long tempsEcoule = _dureeMillisecond - (long)ts.TotalMilliseconds;
+                    long tempsRestant = _dureeMillisecond - (long)ts.TotalMilliseconds;
                     string temp = "";
-                    if (tempsEcoule >= 3600000)
-                        temp = (Math.Round((double)tempsEcoule / 3600000, 2)).ToString() + " h ";
-                    else if (tempsEcoule >= 60000)
-                        temp = (Math.Round((double)tempsEcoule / 60000, 2)).ToString() + " m ";
+                    if (tempsRestant >= 3600000)
+                        temp = (Math.Round((double)tempsRestant / 3600000, 2)).ToString() + " h ";
+                    else if (tempsRestant >= 60000)
+                        temp = (Math.Round((double)tempsRestant / 60000, 2)).ToString() + " m ";
                     else
-                        temp = (Math.Round((double)tempsEcoule / 1000, 2)).ToString() + " s ";
+                        temp = (Math.Round((double)tempsRestant / 1000, 2)).ToString() + " s ";
                     lienSortantNon.setComplementMessage(temp);
                     return lienSortantNon;
                 }
                 else
                 {
-                    premierPassage = DateTime.Now;
+                    dernierPassageOui = DateTime.Now;
                     return lienSortantOui;
                 }
             case modeAlternative.passageDuréeExécution:
@@ -1559,7 +1559,7 @@ class Alternative : ZoneGraphique
     public override void reset()
     {
         this.etatCompteur = 0;
-        premierPassage = new DateTime(1, 1, 1, 0, 0, 0);
+        dernierPassageOui = new DateTime(1, 1, 1, 0, 0, 0);
     }
     /// <summary>
     /// Donne la largeur de descendance

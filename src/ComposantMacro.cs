@@ -120,14 +120,14 @@ public class ComposantMacro : AZoneParam {
 					#region imagePresente
 					case Alternative.modeAlternative.imagePresente:
 						//image
-						Bitmap picturebox = Static.bitmapFromString(Static.interrogeXml(xmlNav, "/Scenario/composantMacro[indice=" + indiceComposant + "]/bmpARechercher"));
+						Bitmap bmpARechercher = Static.bitmapFromString(Static.interrogeXml(xmlNav, "/Scenario/composantMacro[indice=" + indiceComposant + "]/bmpARechercher"));
 						//exactitude
 						bool boolParseOk = true;
 						if (!bool.TryParse(Static.interrogeXml(xmlNav, "/Scenario/composantMacro[indice=" + indiceComposant + "]/_analyseFormeExact"), out exact)) boolParseOk = false;
 						if (boolParseOk == false) {
 							exact = true;
 						}
-						alt.setImagePresente(picturebox, exact);
+						alt.setImagePresente(bmpARechercher, exact);
 						break;
 					#endregion
 					#region passageDuréeExécution

@@ -366,7 +366,7 @@ public class Declencheur : ZoneGraphique
         g.FillPolygon(new SolidBrush(Static.fondDeclencheur), tabPoint);
         pb.BackColor = Color.Transparent;
 
-        bool mustLiterate = false;
+        bool iconeHoraireDessinee = false;
         Bitmap bmp;
    
       
@@ -375,7 +375,7 @@ public class Declencheur : ZoneGraphique
             bmp = new Bitmap(Static.rep + "/Ressources/Horloge.bmp");
             bmp.MakeTransparent(bmp.GetPixel(0, 0));
             g.DrawImage(bmp, retraitFleche + 2, 3);
-            mustLiterate = true;
+            iconeHoraireDessinee = true;
         }
         else
             if (estDateHeurePrecise)
@@ -383,10 +383,10 @@ public class Declencheur : ZoneGraphique
                 bmp = new Bitmap(Static.rep + "/Ressources/Calendrier.bmp");
                 bmp.MakeTransparent(bmp.GetPixel(0, 0));
                 g.DrawImage(bmp, retraitFleche + 2, 3);
-                mustLiterate = true;
+                iconeHoraireDessinee = true;
             }
         int xRepetition;
-        if (mustLiterate) xRepetition = img.Size.Width / 2;
+        if (iconeHoraireDessinee) xRepetition = img.Size.Width / 2;
         else
         {
             bmp = new Bitmap(Static.rep + "/Ressources/Repetition.bmp");

@@ -110,7 +110,7 @@ partial class FormParamètres
             this.cbFermerAvecFenetrePrincipale.TabIndex = 9;
             this.cbFermerAvecFenetrePrincipale.Text = "Fermer l\'icône de la barre des tâches en même temps que la fenêtre principale";
             this.cbFermerAvecFenetrePrincipale.UseVisualStyleBackColor = true;
-            this.cbFermerAvecFenetrePrincipale.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged_1);
+            this.cbFermerAvecFenetrePrincipale.CheckedChanged += new System.EventHandler(this.cbFermerAvecFenetrePrincipale_CheckedChanged);
             // 
             // label2
             // 
@@ -164,7 +164,7 @@ partial class FormParamètres
             this.cbDémarrerAutomatiquement.TabIndex = 3;
             this.cbDémarrerAutomatiquement.Text = "Démarrer automatiquement au démarrage de l\'ordinateur";
             this.cbDémarrerAutomatiquement.UseVisualStyleBackColor = true;
-            this.cbDémarrerAutomatiquement.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this.cbDémarrerAutomatiquement.CheckedChanged += new System.EventHandler(this.cbDémarrerAutomatiquement_CheckedChanged);
             // 
             // button1
             // 

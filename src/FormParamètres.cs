@@ -149,12 +149,12 @@ public partial class FormParamètres : Form
     {
         listeNomFichierComplet.Clear();
         cbListeScénario.Items.Clear();
-        foreach (string repertoire in Directory.GetFiles(param.repertoireSvg))
+        foreach (string fichier in Directory.GetFiles(param.repertoireSvg))
         {
-            if (Path.GetExtension(repertoire) == ".scn")
+            if (Path.GetExtension(fichier) == ".scn")
             {
-                cbListeScénario.Items.Add(Path.GetFileNameWithoutExtension(repertoire));
-                listeNomFichierComplet.Add(repertoire);
+                cbListeScénario.Items.Add(Path.GetFileNameWithoutExtension(fichier));
+                listeNomFichierComplet.Add(fichier);
             }
         }
 
@@ -253,7 +253,7 @@ public partial class FormParamètres : Form
         param.repertoireSvg = tbRepertoireParDefault.Text;
     }
 
-    private void checkBox1_CheckedChanged(object sender, EventArgs e)
+    private void cbDémarrerAutomatiquement_CheckedChanged(object sender, EventArgs e)
     {
         Static.Parametre.bDemarrerAuto = cbDémarrerAutomatiquement.Checked;
         applicCheck();
@@ -309,7 +309,7 @@ public partial class FormParamètres : Form
         param.bProposerAssistantDemarrage = this.cbProposerAssistant.Checked;
     }
 
-    private void checkBox1_CheckedChanged_1(object sender, EventArgs e)
+    private void cbFermerAvecFenetrePrincipale_CheckedChanged(object sender, EventArgs e)
     {
       param.bFermerAvecFenetrePrincipale=cbFermerAvecFenetrePrincipale.Checked;  
     }

@@ -41,7 +41,7 @@ public class FormStopPlaying : Form
         etat=etatPlaying.Initial;
         hook=new Hook(Hook.modeHook.uneTouche);
         InitializeComponent();
-        showBoutonRecording();
+        showBoutonPlaying();
 
         hook.ToucheParametreeHooked+=new Hook.ToucheParametreeHandler(toucheGauche);
         hook.start();
@@ -147,7 +147,7 @@ public class FormStopPlaying : Form
             {
                 this.Invoke(new MethodInvoker(() =>
                 {
-                    int plop = 0;
+                    int i = 0;
                     dgvListeDeclencheur.Rows.Clear();
                     foreach (Declencheur decl in tabDeclencheur)
                     {
@@ -155,8 +155,8 @@ public class FormStopPlaying : Form
                                                      donneTexteDeclencheur(decl),
                                                      "Programmé",
                                                      "Suivant");
-                        tabDeclencheur[plop] = decl;
-                        plop++;
+                        tabDeclencheur[i] = decl;
+                        i++;
                     }
                 }));
             }
@@ -193,13 +193,13 @@ public class FormStopPlaying : Form
     }
 
 
-    private void initBoutonRecording()
+    private void initBoutonPlaying()
     {
         toolTip1.SetToolTip(button1, "Démarrer. Raccourcis : " + Static.Parametre.donneTexteSequence(Static.Parametre.titreJouerScenario));
         button1.Image?.Dispose();
         button1.Image = new Bitmap(Static.rep + "//Ressources//Lecture.bmp");
     }
-    private void showBoutonRecording()
+    private void showBoutonPlaying()
     {
         if (!bClosingFSP)
         switch (etat)
@@ -211,7 +211,7 @@ public class FormStopPlaying : Form
                     {
                         this.Invoke(new MethodInvoker(() =>
                         {
-                            initBoutonRecording();
+                            initBoutonPlaying();
                         }));
                     }
                 }
@@ -223,7 +223,7 @@ public class FormStopPlaying : Form
                     {
                         this.Invoke(new MethodInvoker(() =>
                         {
-                            initBoutonRecording();
+                            initBoutonPlaying();
                         }));
                     }
                 }
@@ -273,7 +273,7 @@ public class FormStopPlaying : Form
         lock(this) //si on demande à arreter le scénario, sans deadlock ?
         {
         this.etat = etatPlaying.Initial;
-        showBoutonRecording();
+        showBoutonPlaying();
         }
     }
 
@@ -305,7 +305,7 @@ public class FormStopPlaying : Form
 
                 break;
         }
-        showBoutonRecording();
+        showBoutonPlaying();
     }
     private void button1_Click(object sender, EventArgs e)
     {
@@ -330,7 +330,7 @@ public class FormStopPlaying : Form
         
         bClosingFSP = true;
         etat = etatPlaying.Stop; 
-        showBoutonRecording();
+        showBoutonPlaying();
 
         hook.stop();
 

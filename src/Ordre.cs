@@ -21,7 +21,7 @@ public class Ordre
         objOrdre = null;
     }
 
-    public static void echo(CodeOrdre numeroOrdre, string suffixe)
+    public static void echo(CodeOrdre numeroOrdre, string prefixe)
     {
         string chaine = "";
 
@@ -48,6 +48,6 @@ public class Ordre
             default: chaine = ""; break;
         }
         
-        if (chaine != "") System.Console.WriteLine(suffixe + chaine);
+        if (chaine != "") System.Console.WriteLine(prefixe + chaine);
     }
 }

@@ -22,7 +22,7 @@ public class PlatformInvokeUSER32
     public static extern IntPtr GetDC(IntPtr ptr);
 
     [DllImport("user32.dll", EntryPoint = "GetSystemMetrics")]
-    public static extern int GetSystemMetrics(int abc);
+    public static extern int GetSystemMetrics(int nIndex);
 
     [DllImport("user32.dll", EntryPoint = "ReleaseDC")]
     public static extern IntPtr ReleaseDC(IntPtr hWnd, IntPtr hDc);
@@ -37,7 +37,7 @@ public class PlatformInvokeGDI32
     public static extern IntPtr DeleteDC(IntPtr hDc);
 
     [DllImport("gdi32.dll", EntryPoint = "DeleteObject")]
-    public static extern IntPtr DeleteObject(IntPtr hDc);
+    public static extern IntPtr DeleteObject(IntPtr hObject);
 
     [DllImport("gdi32.dll", EntryPoint = "BitBlt")]
     public static extern bool BitBlt(IntPtr hdcDest, int xDest, int yDest, int wDest, int hDest, IntPtr hdcSource, int xSrc, int ySrc, int RasterOp);

@@ -40,7 +40,7 @@ public class Scenario : AZoneParam {
     private static AutoResetEvent autoEvent;
     private FormStopPlaying fsp;
     private DateTime InstantDepart; // instant du lancement du scénario
-    private Thread newThread = null;
+    private Thread threadScenario = null;
 
     public delegate void finDeScenarioHandler();
     public finDeScenarioHandler finScenario;
@@ -503,14 +503,14 @@ public class Scenario : AZoneParam {
     public ComposantMacro play(FormStopPlaying _fsp) {
         autoEvent = new AutoResetEvent(false);
         fsp = _fsp;
-        if (newThread != null) {
-            newThread.Abort();
-            newThread = null;
+        if (threadScenario != null) {
+            threadScenario.Abort();
+            threadScenario = null;
         }
-        newThread = new Thread(threadPlaying);
+        threadScenario = new Thread(threadPlaying);
         _estEnPause = false;
-        newThread.Name = "Scénario";
-        newThread.Start();
+        threadScenario.Name = "Scénario";
+        threadScenario.Start();
         return null;
     }
     
@@ -659,7 +659,7 @@ public class Scenario : AZoneParam {
         finScenario.Invoke();
         InfoAfficheTexte("Terminé !");
         fsp = null;
-        newThread=null;
+        threadScenario=null;
     }
 
     public void InfoAfficheStatusTexte(string texte) {

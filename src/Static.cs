@@ -635,10 +635,10 @@ class Static
         dicoCodeToucheInversePaire = new Dictionary<string, CodeClavier>();
         try
         {
-        CodeClavier[] tabByte = Enumerable.ToArray(dicoCodeTouche.Keys);
-            for (int j = 0; j < tabByte.Length; j++)
+        CodeClavier[] tabCodeClavier = Enumerable.ToArray(dicoCodeTouche.Keys);
+            for (int j = 0; j < tabCodeClavier.Length; j++)
             {
-                CodeClavier b = tabByte[j];
+                CodeClavier b = tabCodeClavier[j];
                 if (j % 2 == 0  )
                 {
                     dicoCodeToucheInversePaire.Add(dicoCodeTouche[b], b);

@@ -90,8 +90,8 @@ namespace SimuClickGraph
         private int trouveColonneLibre()
         {
             int indCol = 0;
-            bool fini = true;
-            while ((fini) && (indCol < size))
+            bool enRecherche = true;
+            while ((enRecherche) && (indCol < size))
             {
                 int indLigne = 0;
                 bool coloneVide = true;
@@ -104,7 +104,7 @@ namespace SimuClickGraph
                     else indLigne++;
 
                 }
-                if (coloneVide) fini = false;
+                if (coloneVide) enRecherche = false;
                 else indCol++;
             }
             if (indCol >= size)
@@ -138,7 +138,7 @@ namespace SimuClickGraph
         }
 
         //decalage vers la droite à partir de indice
-        private void decaleGauche(int indice)
+        private void decaleDroite(int indice)
         {
             int indCol = size - 2;
             while (indCol >= indice)
@@ -213,7 +213,7 @@ namespace SimuClickGraph
                         for (int index2 = 1; index2 < lFils.Count; index2++) //si plusieurs fils à ajouté à partir de pos.x
                         {
                             if (tab[pos.x + index2, pos.y + 1] != null)
-                                decaleGauche(pos.x + index2);
+                                decaleDroite(pos.x + index2);
                         }
                     }
                     for (index = 0; index < lFils.Count; index++) //on affecte les fils et on leur dit leur position dans le tableau
@@ -449,16 +449,16 @@ namespace SimuClickGraph
                 }
             }
 
-            bool fini = true;
-            while (fini)
+            bool rapprochementFait = true;
+            while (rapprochementFait)
             {
-                fini = false;
+                rapprochementFait = false;
                 foreach (ComposantMacro cm in listeZoneGraphique)
                 {
                     if (cm is ZoneGraphique)
                     {
                         ZoneGraphique zg = (ZoneGraphique)cm;
-                        fini = fini || zg.RapprochePère(this);
+                        rapprochementFait = rapprochementFait || zg.RapprochePère(this);
                     }
                 }
             }

@@ -140,13 +140,13 @@ class Terminal : ZoneGraphique
         if (hypothenus == 0)
             return tplocation;
         double proportion = RayonLarge / hypothenus;
-        Point TPointRandomed = new Point((int)(sommet.X * proportion), (int)(sommet.Y * proportion));
-        Point TPointRandomFinale = new Point(TPointRandomed.X + tplocation.X, TPointRandomed.Y + tplocation.Y);
-        if (Math.Abs(TPointRandomFinale.X) > 10000000)
+        Point decalage = new Point((int)(sommet.X * proportion), (int)(sommet.Y * proportion));
+        Point pointeEntree = new Point(decalage.X + tplocation.X, decalage.Y + tplocation.Y);
+        if (Math.Abs(pointeEntree.X) > 10000000)
             throw new Exception("taille !!");
-        if (Math.Abs(TPointRandomFinale.Y) > 10000000)
+        if (Math.Abs(pointeEntree.Y) > 10000000)
             throw new Exception("taille !!");
-        return TPointRandomFinale;
+        return pointeEntree;
     }
     public override Point attacherInput(Transition tr, Point click)
     {

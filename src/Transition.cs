@@ -234,7 +234,7 @@ public class Transition : ComposantMacro
     {
         Point mouse = pt;
         JbRectangle rectInt = new JbRectangle(mouse.X - coteRectangle / 2, mouse.Y - coteRectangle / 2);
-        rectInt.Click += RectangleInput_Click;
+        rectInt.Click += rectInt_Click;
         rectInt.MouseDown += rectInt_MouseDown;
         rectInt.MouseUp += rectInt_MouseUp;
         rectInt.MouseMove += rectInt_MouseMove;
@@ -321,7 +321,7 @@ public class Transition : ComposantMacro
             composantInput.redrawPositionTransitionEntrant();
     }
 
-    private void RectangleInput_Click(object sender, EventArgs e)
+    private void rectInt_Click(object sender, EventArgs e)
     {
     }
 
@@ -361,7 +361,7 @@ public class Transition : ComposantMacro
     public void addRectangleIntermédiaire(Point pt)
     {
         JbRectangle rectInt = new JbRectangle(pt.X - coteRectangle / 2, pt.Y - coteRectangle / 2);
-        rectInt.Click += RectangleInput_Click;
+        rectInt.Click += rectInt_Click;
         rectInt.MouseDown += rectInt_MouseDown;
         rectInt.MouseUp += rectInt_MouseUp;
         rectInt.MouseMove += rectInt_MouseMove;
@@ -448,9 +448,9 @@ public class Transition : ComposantMacro
     }
 
     //Fonction appellée pour supprimer un rectangle intermédiaire, en fonction de l'objet rectangle passé en paramètre
-    private void suppRectangle(JbRectangle tsTmp)
+    private void suppRectangle(JbRectangle rectangle)
     {
-        int indice= listeRectangleIntermédiaire.IndexOf(tsTmp);
+        int indice= listeRectangleIntermédiaire.IndexOf(rectangle);
         Point endPt = listeLigne[indice+1].EndPoint;
         sc.Remove(listeLigne[indice + 1]);
         listeLigne.RemoveAt(indice + 1);

@@ -192,10 +192,10 @@ using System.Drawing;
 
                 for (int j = 0; j < pixToDrawY; j++)
                 {
-                    int yRight = (int)(j / coeffZoom) + yDepartOrginalSafe;
+                    int yOrg = (int)(j / coeffZoom) + yDepartOrginalSafe;
                     for (int i = 0; i < pixToDrawX; i++)
                     {
-                        SetPixel(i, j, subOriginal.GetPixel(xOrg[i], yRight));
+                        SetPixel(i, j, subOriginal.GetPixel(xOrg[i], yOrg));
                     }
                 }
             }
