@@ -532,13 +532,6 @@ class Alternative : ZoneGraphique
                 SolidBrush bb = new SolidBrush(Color.Black);
                 g.DrawString("Non", font, bb, largeur / 4 * 2 + 2, hauteur / 4 * 3 - decallageHaut);
             }
-            if (listInput.Count == 0)
-            {
-                s = new SolidBrush(Color.Red);
-                g.FillPolygon(s, tabPointReception);
-                Pen pe = new Pen(Color.Black);
-                g.DrawPolygon(pe, tabPointReception);
-            }
             if (mode == modeAlternative.imagePresente)
                 if ((imageATrouver.Size.Width <= 1) || (!(imageATrouver.Size.Height > 1)))
                 {

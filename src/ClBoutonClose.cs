@@ -16,10 +16,8 @@ class ButtonClose: Button
         this.FlatStyle = FlatStyle.Flat;
         
         radius = _radius;
-        int diameter = radius;
         GraphicsPath path = new GraphicsPath();
         path.AddLine(0, 0, width-radius, 0);
-        int arcSize = 2 * diameter;
             Rectangle arc = new Rectangle(new Point(width - radius * 2, 0), new Size(radius * 2, radius * 2));
             path.AddArc(arc, 270, 90);
         //Right Line

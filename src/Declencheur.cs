@@ -223,7 +223,7 @@ public class Declencheur : ZoneGraphique
         if (repetition)
         {
             Label lblRepetitions = addLabel(0, pnlBrRepepetion.Bottom + espaceEntreLigne, "Répétitions :", Static.policeTitre2);
-            Label lblNbRepetition = addLabel(indente, lblRepetitions.Bottom + espaceEntreLigne, "Nombre de passages :", Static.policeTexte); ;
+            Label lblNbRepetition = addLabel(indente, lblRepetitions.Bottom + espaceEntreLigne, "Nombre de passages :", Static.policeTexte);
             NumericUpDown nbNbRepetition = addNumericUpDown(lblNbRepetition.Location.X + lblNbRepetition.Size.Width + 5, lblNbRepetition.Location.Y, -1, 999, 1, nbRepetition, colParam, "nupCompteur", Static.policeTexte);
             nbNbRepetition.Width = 80;
             setToolTip(nbNbRepetition, "Nombre de fois où le passage par cette alternative est autorisé");
@@ -242,7 +242,7 @@ public class Declencheur : ZoneGraphique
             bottom = nbTimingRepetition.Bottom;
         }
         Label lblPriorite = addLabel(0, bottom + espaceEntreLigne, "Priorité :", Static.policeTitre2);
-        Label lblPrioriteInitiale = addLabel(indente, lblPriorite.Bottom + espaceEntreLigne, "Priorité initiale :", Static.policeTexte); ;
+        Label lblPrioriteInitiale = addLabel(indente, lblPriorite.Bottom + espaceEntreLigne, "Priorité initiale :", Static.policeTexte);
         NumericUpDown nbPriorite = addNumericUpDown(lblPrioriteInitiale.Location.X + lblPrioriteInitiale.Size.Width + 5, lblPrioriteInitiale.Location.Y, 0, 999, 1, prioriteInitiale, colParam, "nupPriorite", Static.policeTexte);
         nbPriorite.Width = 80;
 

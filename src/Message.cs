@@ -409,7 +409,7 @@ class Message
     {
         get
         {
-            return new Message("Clic sur coordonnées", "Cette tâche clique sur les coordonnées indiquées.\nVous pouvez : \n"+subStringEnregistrerCoordonnées+subStringCapturerCoordonnées+subStringChangerModeClick+subStringSiSourisClick+subStringActionOuSequence??"", FPrincipale.CodeClignotage.action_lCoordonnee, 500, 10);
+            return new Message("Clic sur coordonnées", "Cette tâche clique sur les coordonnées indiquées.\nVous pouvez : \n"+subStringEnregistrerCoordonnées+subStringCapturerCoordonnées+subStringChangerModeClick+subStringSiSourisClick+subStringActionOuSequence, FPrincipale.CodeClignotage.action_lCoordonnee, 500, 10);
 
         }
     }
@@ -427,7 +427,7 @@ class Message
     {
         get
         {
-            return new Message("Clic sur une image", "Cette tâche clique sur l'image dès qu'elle sera trouvée à l'écran.\nVous pouvez : \n" + subStringChangerImage + subStringEditerZoneRecherchée + subStringChangerModeClick + subStringSiSourisClick + subStringActionOuSequence ?? "", FPrincipale.CodeClignotage.actio_OuvrirFichierOuCapturerImage, 500, 10);
+            return new Message("Clic sur une image", "Cette tâche clique sur l'image dès qu'elle sera trouvée à l'écran.\nVous pouvez : \n" + subStringChangerImage + subStringEditerZoneRecherchée + subStringChangerModeClick + subStringSiSourisClick + subStringActionOuSequence, FPrincipale.CodeClignotage.actio_OuvrirFichierOuCapturerImage, 500, 10);
         }
     }
 
@@ -467,7 +467,7 @@ class Message
     {
         get
         {
-            return new Message("Souris sur coordonnées", "Cette tâche positionne la souris sur les coordonnées indiquées.\nVous pouvez : \n" + subStringEnregistrerCoordonnées + subStringCapturerCoordonnées + subStringChangerModeClick + subStringSiSourisClick + subStringActionOuSequence ?? "", FPrincipale.CodeClignotage.action_lCoordonnee, 500, 10);
+            return new Message("Souris sur coordonnées", "Cette tâche positionne la souris sur les coordonnées indiquées.\nVous pouvez : \n" + subStringEnregistrerCoordonnées + subStringCapturerCoordonnées + subStringChangerModeClick + subStringSiSourisClick + subStringActionOuSequence, FPrincipale.CodeClignotage.action_lCoordonnee, 500, 10);
 
         }
     }
@@ -476,7 +476,7 @@ class Message
     {
         get
         {
-            return new Message("Souris sur image", "Cette tâche positionne la souris au centre de l'image indiquée dès qu'elle est trouvée à l'écran.\nVous pouvez : \n" + subStringChangerImage + subStringEditerZoneRecherchée + subStringChangerModeClick + subStringSiSourisClick + subStringActionOuSequence ?? "", FPrincipale.CodeClignotage.rien, 500, 10);
+            return new Message("Souris sur image", "Cette tâche positionne la souris au centre de l'image indiquée dès qu'elle est trouvée à l'écran.\nVous pouvez : \n" + subStringChangerImage + subStringEditerZoneRecherchée + subStringChangerModeClick + subStringSiSourisClick + subStringActionOuSequence, FPrincipale.CodeClignotage.rien, 500, 10);
         }
     }
 
@@ -484,7 +484,7 @@ class Message
     {
         get
         {
-            return new Message("Saisie compteur", "Cette tâche saisit les nombres à partir de 1. A chaque appel, le nombre saisi augmente de 1. Cette tâche n'a aucun d'intérêt sans une boucle.\nVous pouvez : \n" + subStringClavierOrigineSaisie + subStringPeriphériqueUtilisé + subStringActionOuSequence ?? "", FPrincipale.CodeClignotage.rien, 500, 10);
+            return new Message("Saisie compteur", "Cette tâche saisit les nombres à partir de 1. A chaque appel, le nombre saisi augmente de 1. Cette tâche n'a aucun d'intérêt sans une boucle.\nVous pouvez : \n" + subStringClavierOrigineSaisie + subStringPeriphériqueUtilisé + subStringActionOuSequence, FPrincipale.CodeClignotage.rien, 500, 10);
         }
     }
 
@@ -492,7 +492,7 @@ class Message
     {
         get
         {
-            return new Message("Saisie texte", "Cette tâche saisit le texte indiqué.\nVous pouvez : \n" + subStringClavierOrigineSaisie + subStringPeriphériqueUtilisé + subStringActionOuSequence?? "", FPrincipale.CodeClignotage.action_tbChoix, 500, 10);
+            return new Message("Saisie texte", "Cette tâche saisit le texte indiqué.\nVous pouvez : \n" + subStringClavierOrigineSaisie + subStringPeriphériqueUtilisé + subStringActionOuSequence, FPrincipale.CodeClignotage.action_tbChoix, 500, 10);
         }
     }
 

@@ -217,7 +217,6 @@ public class Scenario : AZoneParam {
 
     public bool ADeclencheurSeul {
         get {
-            bool result=false;
             if (listeZoneGraphique.Count > 1)
                 return false;
             else {
@@ -433,7 +432,7 @@ public class Scenario : AZoneParam {
 
     public void InfoMontre() {
         if (InfoCacher) {
-            InfoLocalisation = InfoMémoLoc; ;
+            InfoLocalisation = InfoMémoLoc;
             InfoCacher = false;
         }
     }
@@ -487,7 +486,7 @@ public class Scenario : AZoneParam {
                 autoEvent.WaitOne();
                 autoEvent.Reset();
                 TimeSpan unPause = DateTime.Now - Top1;
-                TempsEnPause = TempsEnPause + unPause; ;
+                TempsEnPause = TempsEnPause + unPause;
             }
        }
         if (globalWaiting) Thread.Sleep((int)Math.Max(0, dureeMilliseconde + TempsEnPause.TotalMilliseconds - tempsEcoule.TotalMilliseconds));

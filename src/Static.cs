@@ -75,9 +75,6 @@ class Static
         g.FillPolygon(brushFondAlternative, tabPointBrut);
         g.DrawLines(penBorder, tabPointBrut);
 
-        Font f = new Font("Arial", 10);
-        SolidBrush brush = new SolidBrush(Color.Black);
-
         dicoIconeBitmap.Add("Declencheur", bmpDeclencheur);
 
         #endregion
@@ -355,7 +352,6 @@ class Static
         listeNomDeFichierPreconçu.Add(rep + "/Ressources/attenteImage.scn");
 
 
-        listeCommentairesFichiersPreConçu = new List<string>();
         listeCommentairesFichiersPreConçu = new List<string>();
         listeCommentairesFichiersPreConçu.Add("Fichier vierge : des tutoriaux à partir de ce modèle sur WWW.ALLETOR.EXAMPLE\n\n" +
             "Véritable bac à sable pour réaliser n'importe quel scénario.");

@@ -31,7 +31,6 @@ class Terminal : ZoneGraphique
     public Terminal(Point _coordonnee, Control.ControlCollection _colParam, ControlContainer _colPb, ToolTip tp, FPrincipale form, Scenario _scenar)
        : base(nextNom(), new Point(_coordonnee.X - (int)RayonLarge, _coordonnee.Y), _colParam, _colPb, tp, form, _scenar)
     {
-        name = nom;
         reDraw();
     }
     #endregion
