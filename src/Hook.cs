@@ -33,8 +33,8 @@ public class Hook
 
     private const int WH_KEYBOARD_LL = 13;
     private const int WH_MOUSE_LL = 14;
-    private const int LLKHF_EXTENDED = 0x01;
-    private const int LLKHF_UP = 0x80;
+    public const int LLKHF_EXTENDED = 0x01;
+    public const int LLKHF_UP = 0x80;
 
     [StructLayout(LayoutKind.Sequential)]
     private struct KBDLLHOOKSTRUCT

@@ -410,7 +410,7 @@ class Tache : AZoneParam
         string touche;
         if (!Static.dicoCodeTouche.TryGetValue(ev.touche, out touche))
             touche = ev.touche.scanCodes.ToString();
-        return "Touche " + touche + ((ev.touche.flag & 0x80) != 0 ? " relâchée" : " appuyée");
+        return "Touche " + touche + ((ev.touche.flag & Hook.LLKHF_UP) != 0 ? " relâchée" : " appuyée");
     }
 
     /// <summary>
@@ -683,8 +683,8 @@ class Tache : AZoneParam
             if (estTouche)
             {
                 uint flags = KEYEVENTF_SCANCODE;
-                if ((ev.touche.flag & 0x80) != 0) flags |= KEYEVENTF_KEYUP;
-                if ((ev.touche.flag & 0x01) != 0) flags |= KEYEVENTF_EXTENDEDKEY;
+                if ((ev.touche.flag & Hook.LLKHF_UP) != 0) flags |= KEYEVENTF_KEYUP;
+                if ((ev.touche.flag & Hook.LLKHF_EXTENDED) != 0) flags |= KEYEVENTF_EXTENDEDKEY;
                 keybd_event(0, (byte)ev.touche.scanCodes, flags, 0);
                 continue;
             }
