@@ -1,5 +1,5 @@
 /// <summary>
-/// Position (colonne, ligne) d'un composant dans le tableau de placement.
+/// Le POINT de Windows (x, y) ; sert aussi de position (colonne, ligne) d'un composant dans le tableau de placement.
 /// </summary>
 public struct POINT
 {

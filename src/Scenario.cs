@@ -25,15 +25,10 @@ public class Scenario : AZoneParam {
     private bool modeTransition = false;
     private Transition transitionDepart = null;
 
-    public struct PointA {
-        public int x;
-        public int y;
-    }
-
     [DllImport("User32.dll")]
     private static extern void SetCursorPos(int X, int Y);
     [DllImport("user32.dll", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
-    static extern int GetCursorPos(ref PointA lpPoint);
+    static extern int GetCursorPos(ref POINT lpPoint);
     [DllImport("user32.dll", CallingConvention = CallingConvention.StdCall)]
     static extern void mouse_event(uint dwFlags, uint dx, uint dy, uint dwData, int dwExtraInfo);
     
@@ -450,7 +445,7 @@ public class Scenario : AZoneParam {
         Bitmap result;
         InfoCache();
         // on positionne la souris en haut a gauche
-        PointA pt1 = new PointA();
+        POINT pt1 = new POINT();
         GetCursorPos(ref pt1);
         PositionneSouris(-10,-10);
         Application.DoEvents();
