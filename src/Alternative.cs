@@ -35,7 +35,7 @@ class Alternative : ZoneGraphique
     /// <summary>
     /// Décalage vertical des libellés Oui / Non
     /// </summary>
-    private static int decallageHaut = 15;
+    private static int decalageHaut = 15;
     /// <summary>
     /// Zone de réception des transitions entrantes
     /// </summary>
@@ -497,8 +497,8 @@ class Alternative : ZoneGraphique
                 g.DrawString(texte, font, s, (largeur - tailleTexte.Width) / 2 + min, hauteur / 2 - tailleTexte.Height);
                 break;
         }
-        g.DrawString("Oui", font, s, largeur / 4 - 2, hauteur / 4 * 3 - decallageHaut);
-        g.DrawString("Non", font, s, largeur / 4 * 2 + 2, hauteur / 4 * 3 - decallageHaut);
+        g.DrawString("Oui", font, s, largeur / 4 - 2, hauteur / 4 * 3 - decalageHaut);
+        g.DrawString("Non", font, s, largeur / 4 * 2 + 2, hauteur / 4 * 3 - decalageHaut);
 
         Pen p = new Pen(Color.Black);
         g.DrawLines(p, tabPoint);
@@ -520,7 +520,7 @@ class Alternative : ZoneGraphique
                 g.DrawPolygon(pe, tabPointOui);
                 font = new Font("Arial", 10);
                 SolidBrush bb = new SolidBrush(Color.Black);
-                g.DrawString("Oui", font, bb, largeur / 4 - 2, hauteur / 4 * 3 - decallageHaut);
+                g.DrawString("Oui", font, bb, largeur / 4 - 2, hauteur / 4 * 3 - decalageHaut);
             }
             if (_lienSortantNon == null)
             {
@@ -530,7 +530,7 @@ class Alternative : ZoneGraphique
                 g.DrawPolygon(pe, tabPointNon);
                 font = new Font("Arial", 10);
                 SolidBrush bb = new SolidBrush(Color.Black);
-                g.DrawString("Non", font, bb, largeur / 4 * 2 + 2, hauteur / 4 * 3 - decallageHaut);
+                g.DrawString("Non", font, bb, largeur / 4 * 2 + 2, hauteur / 4 * 3 - decalageHaut);
             }
             if (mode == modeAlternative.imagePresente)
                 if ((imageATrouver.Size.Width <= 1) || (!(imageATrouver.Size.Height > 1)))
@@ -549,14 +549,14 @@ class Alternative : ZoneGraphique
                     drawZone(g, tabPointOui, colorBorderPotentialLinkability, colorFillPotentialLinkability);
                     font = new Font("Arial", 10);
                     SolidBrush bb = new SolidBrush(Color.Black);
-                    g.DrawString("Oui", font, bb, largeur / 4 - 2, hauteur / 4 * 3 - decallageHaut);
+                    g.DrawString("Oui", font, bb, largeur / 4 - 2, hauteur / 4 * 3 - decalageHaut);
                 }
                 if (_lienSortantNon == null)
                 {
                     drawZone(g, tabPointNon, colorBorderPotentialLinkability, colorFillPotentialLinkability);
                     font = new Font("Arial", 10);
                     SolidBrush bb = new SolidBrush(Color.Black);
-                    g.DrawString("Non", font, bb, largeur / 4 * 2 + 2, hauteur / 4 * 3 - decallageHaut);
+                    g.DrawString("Non", font, bb, largeur / 4 * 2 + 2, hauteur / 4 * 3 - decalageHaut);
                 }
                 break;
             case ComportementSouris.drawLinkabilityReceveur:
@@ -1287,7 +1287,7 @@ class Alternative : ZoneGraphique
                 Font font = new Font("Arial", 10);
                 SolidBrush bb = new SolidBrush(Color.PaleTurquoise);
                 drawedOui = true;
-                g.DrawString("Oui", font, bb, largeur / 4 - 2, hauteur / 4 * 3 - decallageHaut);
+                g.DrawString("Oui", font, bb, largeur / 4 - 2, hauteur / 4 * 3 - decalageHaut);
                 this.pb.Image = bmp;
                 base.reDraw();
             }
@@ -1308,7 +1308,7 @@ class Alternative : ZoneGraphique
                 Font font = new Font("Arial", 10);
                 SolidBrush bb = new SolidBrush(Color.PaleTurquoise);
                 drawedNon = true;
-                g.DrawString("Non", font, bb, largeur / 4 * 2 + 2, hauteur / 4 * 3 - decallageHaut);
+                g.DrawString("Non", font, bb, largeur / 4 * 2 + 2, hauteur / 4 * 3 - decalageHaut);
 
                 this.pb.Image = bmp;
                 base.reDraw();

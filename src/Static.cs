@@ -696,11 +696,11 @@ class Static
     public struct coupleBalise
     {
         public int debut;
-        public int longeur;
+        public int longueur;
         public String valeur;
     }
 
-    public static List<coupleBalise> donneListeCoupleBalise(String chaineMaitre, String balise, out List<int> lIndiceConcatainé)
+    public static List<coupleBalise> donneListeCoupleBalise(String chaineMaitre, String balise, out List<int> lIndiceConcaténé)
     {
         String chaine1 = "<" + balise;
         String chaine2 = "</" + balise + ">";
@@ -712,13 +712,13 @@ class Static
         {
             Static.coupleBalise coupleBaliseCourante;
             coupleBaliseCourante.debut = l1[i];
-            coupleBaliseCourante.longeur = l2[l3[i]] - l1[i];
+            coupleBaliseCourante.longueur = l2[l3[i]] - l1[i];
             coupleBaliseCourante.valeur = donneValeurParametre(chaineMaitre, chaine1, l1[i]);
             l4.Add(coupleBaliseCourante);
         }
-        lIndiceConcatainé = l1;
-        lIndiceConcatainé.AddRange(l2);
-        lIndiceConcatainé.Sort();
+        lIndiceConcaténé = l1;
+        lIndiceConcaténé.AddRange(l2);
+        lIndiceConcaténé.Sort();
         return l4;
     }
 

@@ -49,7 +49,7 @@ public class Transition : ComposantMacro
         set
         {
             _resetTransition = value;
-            drawHarrowHead();
+            drawArrowHead();
         }
     }
 
@@ -104,7 +104,7 @@ public class Transition : ComposantMacro
             JbLigne ligne = addLigneIntermediare(coordRectangleInput.X, coordRectangleInput.Y, click.X + composantInput.coordonneesTopPB().X, click.Y + composantInput.coordonneesTopPB().Y);
             ligne.Enabled = false;
             listeLigne.Add(ligne);
-            drawHarrowHead();
+            drawArrowHead();
         }
             ));
     }
@@ -135,7 +135,7 @@ public class Transition : ComposantMacro
 
     /////LIGNE////
     //Trace la flêche vers la destination pour montrer visuellement le sens de la transition
-    private void drawHarrowHead()
+    private void drawArrowHead()
     {
         if (lsGauche == null && lsDroite == null)
         {
@@ -171,11 +171,11 @@ public class Transition : ComposantMacro
         {
             double distanceLigneFleche = Math.Min(distance * 4.0 / 5.0, 15); //min pour réduire la flêche si le segment final est trop petit
             Point vecteurDist = Static.multPoint(vecteur, (1.0 / distance) * distanceLigneFleche);
-            double angleHarrowHead = 150.0 / 180.0 * Math.PI;
+            double angleArrowHead = 150.0 / 180.0 * Math.PI;
             fInvoke.Invoke(new MethodInvoker(delegate()
             {
-                lsGauche.StartPoint = Static.addPoint(Static.rotation(vecteurDist, angleHarrowHead), ptEnd);
-                lsDroite.StartPoint = Static.addPoint(Static.rotation(vecteurDist, -angleHarrowHead), ptEnd);
+                lsGauche.StartPoint = Static.addPoint(Static.rotation(vecteurDist, angleArrowHead), ptEnd);
+                lsDroite.StartPoint = Static.addPoint(Static.rotation(vecteurDist, -angleArrowHead), ptEnd);
 
                 lsGauche.BorderColor =Static.NextColor(compteurTransition);
                 lsDroite.BorderColor = Static.NextColor(compteurTransition);
@@ -200,8 +200,8 @@ public class Transition : ComposantMacro
                 lsGauche2.EndPoint = Static.addPoint(ptEnd, Static.multPoint(vecteurDist, -1));
                 lsDroite2.EndPoint = Static.addPoint(ptEnd, Static.multPoint(vecteurDist, -1));
 
-                lsGauche2.StartPoint = Static.addPoint(Static.rotation(vecteurDist, angleHarrowHead), lsGauche2.EndPoint);
-                lsDroite2.StartPoint = Static.addPoint(Static.rotation(vecteurDist, -angleHarrowHead), lsGauche2.EndPoint);
+                lsGauche2.StartPoint = Static.addPoint(Static.rotation(vecteurDist, angleArrowHead), lsGauche2.EndPoint);
+                lsDroite2.StartPoint = Static.addPoint(Static.rotation(vecteurDist, -angleArrowHead), lsGauche2.EndPoint);
 
             }
             else //Sinon, on supprime simplement les lignes déjà tracées
@@ -262,7 +262,7 @@ public class Transition : ComposantMacro
             listeLigne.Insert(indice + 1, ligne);
         }
             ));
-        drawHarrowHead();
+        drawArrowHead();
         
     }
 
@@ -306,7 +306,7 @@ public class Transition : ComposantMacro
             listeLigne[i + 1].StartPoint = new Point(x,y);
         }
             ));
-        drawHarrowHead();
+        drawArrowHead();
         makeOutputRedrawLinkability();
     }
 
@@ -381,7 +381,7 @@ public class Transition : ComposantMacro
             ligne.Enabled = false;
             listeLigne.Add(ligne);
 
-            drawHarrowHead();
+            drawArrowHead();
         }
             ));
 
@@ -457,7 +457,7 @@ public class Transition : ComposantMacro
         sc.Remove(listeRectangleIntermédiaire[indice]);
         listeRectangleIntermédiaire.RemoveAt(indice);
         listeLigne[indice].EndPoint = endPt;
-        drawHarrowHead();
+        drawArrowHead();
         sc.Refresh();
     }
 
@@ -524,7 +524,7 @@ public class Transition : ComposantMacro
         {
             listeLigne[listeLigne.Count - 1].EndPoint = position;
             //On met à jour les rectangle
-            drawHarrowHead();
+            drawArrowHead();
         }
             ));
  
@@ -537,7 +537,7 @@ public class Transition : ComposantMacro
             listeLigne[0].StartPoint = position;
             //On met à jour le rectangle
             RectangleInput.Location = new Point(position.X - coteRectangle / 2, position.Y - coteRectangle / 2);
-            drawHarrowHead();
+            drawArrowHead();
         }
             ));
     }
@@ -551,7 +551,7 @@ public class Transition : ComposantMacro
             {
                 listeLigne[listeLigne.Count - 1].EndPoint = position;
                 RectangleOutput.Location = new Point(position.X - coteRectangle / 2, position.Y - coteRectangle / 2);
-                drawHarrowHead();
+                drawArrowHead();
             }
             ));
         }
@@ -573,7 +573,7 @@ public class Transition : ComposantMacro
                 //On supprime la dernière ligne (visuellement de longueur nulle)
                 sc.Remove(listeLigne[listeLigne.Count - 1]);
                 listeLigne.Remove(listeLigne[listeLigne.Count - 1]);
-                drawHarrowHead();
+                drawArrowHead();
             }
         }
             ));
@@ -741,7 +741,7 @@ public class Transition : ComposantMacro
             _resetTransition = true;
         else
             _resetTransition = false;
-        drawHarrowHead();
+        drawArrowHead();
     }
 
     public int timing

@@ -168,18 +168,18 @@ using System.Drawing;
             }
         }
 
-        public void ecritBitmapZoom(int xDepartOrginal,int yDepartOrginal,float coeffZoom,UnsafeBitmap subOriginal)
+        public void ecritBitmapZoom(int xDepartOriginal,int yDepartOriginal,float coeffZoom,UnsafeBitmap subOriginal)
         {
             LockBitmap();
             subOriginal.LockBitmap();
 
             int maxLargeurOriginal = subOriginal.Bitmap.Width;
             int maxHauteurOriginal = subOriginal.Bitmap.Height;
-            int xDepartOrginalSafe = Math.Min(maxLargeurOriginal, xDepartOrginal);
-            int yDepartOrginalSafe = Math.Min(maxHauteurOriginal, yDepartOrginal);
+            int xDepartOriginalSafe = Math.Min(maxLargeurOriginal, xDepartOriginal);
+            int yDepartOriginalSafe = Math.Min(maxHauteurOriginal, yDepartOriginal);
 
-            int pixToDrawX = Math.Min(this.bitmap.Width, (int)(maxLargeurOriginal * coeffZoom - xDepartOrginal * coeffZoom));
-            int pixToDrawY = Math.Min(this.bitmap.Height, (int)(maxHauteurOriginal * coeffZoom - yDepartOrginal * coeffZoom));
+            int pixToDrawX = Math.Min(this.bitmap.Width, (int)(maxLargeurOriginal * coeffZoom - xDepartOriginal * coeffZoom));
+            int pixToDrawY = Math.Min(this.bitmap.Height, (int)(maxHauteurOriginal * coeffZoom - yDepartOriginal * coeffZoom));
 
             if (pixToDrawX > 0 && pixToDrawY > 0)
             {
@@ -187,12 +187,12 @@ using System.Drawing;
 
                 for (int i = 0;i< pixToDrawX;i++)
                 {
-                    xOrg[i] = (int)(i / coeffZoom) + xDepartOrginalSafe;
+                    xOrg[i] = (int)(i / coeffZoom) + xDepartOriginalSafe;
                 }
 
                 for (int j = 0; j < pixToDrawY; j++)
                 {
-                    int yOrg = (int)(j / coeffZoom) + yDepartOrginalSafe;
+                    int yOrg = (int)(j / coeffZoom) + yDepartOriginalSafe;
                     for (int i = 0; i < pixToDrawX; i++)
                     {
                         SetPixel(i, j, subOriginal.GetPixel(xOrg[i], yOrg));
