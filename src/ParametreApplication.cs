@@ -55,6 +55,8 @@ public class ParametreApplication
     private bool surveillanceArmee = false;
     private bool jeuVu = false;
     private Thread threadSurveillance;
+    // le thread graphique qui a lancé le scénario : le message d'arrêt s'y affiche (Mono ne sert pas deux threads graphiques à la fois)
+    private SynchronizationContext contexteJeu;
 
     public ParametreApplication()
     {
@@ -347,6 +349,7 @@ public class ParametreApplication
     /// </summary>
     public void CompteResetVerification()
     {
+        contexteJeu = SynchronizationContext.Current;
         lock (verrou)
         {
             debutUsage = DateTime.Now;
@@ -398,9 +401,7 @@ public class ParametreApplication
     {
         string texte = "Usage non attribué à une licence : le scénario a été arrêté après " + Static.nbMinutesFree + " minutes.\n"
             + "Pour acquérir une licence d'usage complète, rendez vous sur '" + Static.addressServeur + "'.";
-        Thread t = new Thread(() => MessageBox.Show(texte, Static.nomLogiciel, MessageBoxButtons.OK, MessageBoxIcon.Information));
-        t.IsBackground = true;
-        t.Start();
+        contexteJeu.Post(delegate { MessageBox.Show(texte, Static.nomLogiciel, MessageBoxButtons.OK, MessageBoxIcon.Information); }, null);
     }
 
     #endregion

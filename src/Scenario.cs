@@ -117,6 +117,8 @@ public class Scenario : AZoneParam {
         FormChargement.Invoke(
             (MethodInvoker)delegate { FormChargement.Close(); }
             );
+        // son thread ne touche plus à l'affichage quand la fenêtre principale reprend la main
+        threadChargement.Join();
         threadChargement = null;
         _fInvoke.Show();
         

@@ -71,10 +71,12 @@ namespace SimulMe.Tests
             coin.Show();
             Application.DoEvents();
 
-            Bitmap ecran = new Plan().nouveauScenario().takeScreenShot();
+            Plan plan = new Plan();
+            Bitmap ecran = plan.nouveauScenario().takeScreenShot();
 
             Assert.True(HookTests.attendre(() => survole));
             coin.Close();
+            plan.fenetre.Dispose();
             Assert.NotNull(ecran);
             Assert.Equal(new Point(321, 234), Cursor.Position);
         }
@@ -102,6 +104,7 @@ namespace SimulMe.Tests
             f.Close();
             Application.DoEvents();
             Assert.Same(alt.lienSortantNon, alt.play(scenar));
+            plan.fenetre.Dispose();
         }
     }
 }

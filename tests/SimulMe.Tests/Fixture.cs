@@ -16,7 +16,8 @@ namespace SimulMe.Tests
             // les paramètres lus par le programme sont ceux des tests, et le client de licence vise cette machine
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "SimulMe.Tests.config"));
             string parametres = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SimulMe", "parametres.txt");
-            if (!File.Exists(parametres))
+            // au premier appel d'une série, les paramètres des tests repartent de zéro, quoi qu'ait laissé une série interrompue
+            if (!initialise || !File.Exists(parametres))
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(parametres));
                 File.WriteAllText(parametres, "adresseServeurLicence=127.0.0.1:1\n");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -48,6 +49,22 @@ namespace SimulMe.Tests
         static void clic(Control c)
         {
             typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary> Un minuteur du thread des tests ferme dans leur boucle modale les boîtes de message choisies, comme un clic sur OK, et note leurs titres. </summary>
+        static System.Windows.Forms.Timer fermeLesMessages(Func<Form, bool> choisie, List<string> titres)
+        {
+            System.Windows.Forms.Timer minuteur = new System.Windows.Forms.Timer();
+            minuteur.Tick += delegate
+            {
+                foreach (Form m in Application.OpenForms.Cast<Form>().Where(m => m.Visible && choisie(m)).ToList())
+                {
+                    titres.Add(m.Text);
+                    m.Close();
+                }
+            };
+            minuteur.Start();
+            return minuteur;
         }
 
         [Fact]
@@ -126,18 +143,9 @@ namespace SimulMe.Tests
                 f.Show();
                 Assert.True(attendre(() => trouve<Label>(f, "lbLicenseAcquise").Text == "0 license(s) achetée(s)"));
                 Assert.Equal("Usage limité", trouve<Label>(f, "lbUsage").Text);
-                // "Tester" avec le mot de passe retenu masqué : il faut le ressaisir (la boîte de message fermée par un autre thread)
-                new Thread(() =>
-                {
-                    Form message = null;
-                    while (message == null)
-                    {
-                        Thread.Sleep(100);
-                        try { message = Application.OpenForms.Cast<Form>().FirstOrDefault(m => m != f && m.Visible); } catch (InvalidOperationException) { }
-                    }
-                    message.Invoke((MethodInvoker)message.Close);
-                }) { IsBackground = true }.Start();
-                clic(trouve<Button>(f, "btTester"));
+                // "Tester" avec le mot de passe retenu masqué : il faut le ressaisir
+                using (fermeLesMessages(m => m != f, new List<string>()))
+                    clic(trouve<Button>(f, "btTester"));
                 Assert.Equal("", trouve<TextBox>(f, "tbMotDePasse").Text);
                 f.Close();
 
@@ -167,21 +175,24 @@ namespace SimulMe.Tests
             scenar.finScenario += () => fini = true;
             float memo = Static.nbMinutesFree;
             Static.nbMinutesFree = 0.02f;
+            // le message d'arrêt s'affiche sur le thread qui a lancé le scénario, celui-ci
+            List<string> messages = new List<string>();
+            System.Windows.Forms.Timer fermeture = fermeLesMessages(m => m.Text == Static.nomLogiciel, messages);
             try
             {
                 DateTime debut = DateTime.Now;
                 fsp.declenchePlaying();
                 Assert.True(attendre(() => fini));
                 Assert.True(DateTime.Now - debut >= TimeSpan.FromMinutes(0.02));
-                Form message = null;
-                Assert.True(attendre(() => (message = Application.OpenForms.Cast<Form>().FirstOrDefault(m => m.Text == Static.nomLogiciel)) != null));
-                message.Invoke((MethodInvoker)(() => message.Close()));
+                Assert.True(attendre(() => messages.Count > 0));
             }
             finally
             {
+                fermeture.Dispose();
                 Static.nbMinutesFree = memo;
                 FormStopPlaying.bClosingFSP = true;
                 fsp.Close();
+                plan.fenetre.Dispose();
             }
         }
     }

@@ -37,38 +37,32 @@ namespace SimulMe.Tests
             scenar.ajouter(action);
             action.drawContexte();
 
-            // la fenêtre de test tourne sur son propre thread, comme une autre application que les dialogues modaux ne bloquent pas
-            ManualResetEvent affichee = new ManualResetEvent(false);
-            new Thread(() =>
-            {
-                fenetre = new Form();
-                fenetre.FormBorderStyle = FormBorderStyle.None;
-                fenetre.StartPosition = FormStartPosition.Manual;
-                fenetre.Bounds = new Rectangle(400, 300, 300, 200);
-                Panel zone = new Panel();
-                zone.Bounds = new Rectangle(0, 0, 300, 100);
-                zone.MouseDown += (s, e) => note("clic " + zone.PointToScreen(e.Location));
-                tbSaisie = new TextBox();
-                tbSaisie.Bounds = new Rectangle(10, 110, 200, 20);
-                tbSaisie.MouseDown += (s, e) => note("clic " + tbSaisie.PointToScreen(e.Location));
-                tbSaisie.KeyDown += (s, e) => note("touche " + e.KeyCode);
-                pbMotif = new PictureBox();
-                pbMotif.Bounds = new Rectangle(230, 140, 20, 14);
-                pbMotif.Image = motif();
-                pbMotif.MouseDown += (s, e) => note("clic " + pbMotif.PointToScreen(e.Location));
-                fenetre.Controls.AddRange(new Control[] { zone, tbSaisie, pbMotif });
-                fenetre.Shown += (s, e) => affichee.Set();
-                Application.Run(fenetre);
-            }) { IsBackground = true }.Start();
-            affichee.WaitOne();
-            Thread.Sleep(300);
+            // la fenêtre de test est sur le thread des tests, comme les fenêtres du programme : deux threads graphiques à la fois font planter le pilote X11 de Mono
+            fenetre = new Form();
+            fenetre.FormBorderStyle = FormBorderStyle.None;
+            fenetre.StartPosition = FormStartPosition.Manual;
+            fenetre.Bounds = new Rectangle(400, 300, 300, 200);
+            Panel zone = new Panel();
+            zone.Bounds = new Rectangle(0, 0, 300, 100);
+            zone.MouseDown += (s, e) => note("clic " + zone.PointToScreen(e.Location));
+            tbSaisie = new TextBox();
+            tbSaisie.Bounds = new Rectangle(10, 110, 200, 20);
+            tbSaisie.MouseDown += (s, e) => note("clic " + tbSaisie.PointToScreen(e.Location));
+            tbSaisie.KeyDown += (s, e) => note("touche " + e.KeyCode);
+            pbMotif = new PictureBox();
+            pbMotif.Bounds = new Rectangle(230, 140, 20, 14);
+            pbMotif.Image = motif();
+            pbMotif.MouseDown += (s, e) => note("clic " + pbMotif.PointToScreen(e.Location));
+            fenetre.Controls.AddRange(new Control[] { zone, tbSaisie, pbMotif });
+            fenetre.Show();
+            pompe(300);
         }
 
         public void Dispose()
         {
             pompe(300);
             plan.fenetre.Close();
-            surFenetre(() => { fenetre.Close(); return 0; });
+            fenetre.Close();
         }
 
         void note(string evenement)
@@ -83,14 +77,9 @@ namespace SimulMe.Tests
                 return recu.ToArray();
         }
 
-        T surFenetre<T>(Func<T> f)
-        {
-            return (T)fenetre.Invoke(f);
-        }
-
         Point aLEcran(Control c, Point pt)
         {
-            return surFenetre(() => c.PointToScreen(pt));
+            return c.PointToScreen(pt);
         }
 
         static Bitmap motif()
@@ -262,14 +251,14 @@ namespace SimulMe.Tests
             clic(aLEcran(tbSaisie, new Point(5, 5)));
             Thread.Sleep(200);
             joue();
-            Assert.Equal("Ab1", surFenetre(() => tbSaisie.Text));
+            Assert.Equal("Ab1", tbSaisie.Text);
 
             choisit("rbCompteur");
             joue();
             joue();
             action.reset();
             joue();
-            Assert.Equal("Ab1121", surFenetre(() => tbSaisie.Text));
+            Assert.Equal("Ab1121", tbSaisie.Text);
         }
 
         [Fact]
@@ -293,7 +282,7 @@ namespace SimulMe.Tests
 
             joue();
             Assert.Equal(new[] { "clic " + pointSaisie, "touche Q", "clic {X=420,Y=330}" }, recus());
-            Assert.Equal("q", surFenetre(() => tbSaisie.Text));
+            Assert.Equal("q", tbSaisie.Text);
         }
 
         [Fact]
