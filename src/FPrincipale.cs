@@ -81,6 +81,8 @@ public partial class FPrincipale : Form
         threadOrdres.Name = "Ordres";
         threadOrdres.IsBackground = true;
         threadOrdres.Start();
+        // détruite sans être fermée, la fenêtre arrête aussi son thread d'ordres
+        Disposed += delegate { fin = true; };
 
         razCompteurs();
         scenario = new Scenario("Nouveau scénario", pnlParametres.Controls, this, tp);
