@@ -67,19 +67,12 @@ namespace SimulMe.Tests
 
         void note(string evenement)
         {
-            lock (recu)
-                recu.Add(evenement);
+            recu.Add(evenement);
         }
 
         string[] recus()
         {
-            lock (recu)
-                return recu.ToArray();
-        }
-
-        Point aLEcran(Control c, Point pt)
-        {
-            return c.PointToScreen(pt);
+            return recu.ToArray();
         }
 
         static Bitmap motif()
@@ -192,7 +185,7 @@ namespace SimulMe.Tests
 
             choisit("rbClickNon");
             Tache.SetCursorPos(10, 10);
-            lock (recu) recu.Clear();
+            recu.Clear();
             joue();
             Assert.Equal(Tache.typeTache.positionneAbsolu, tch.type);
             Assert.Equal(new Point(450, 320), Cursor.Position);
@@ -215,7 +208,7 @@ namespace SimulMe.Tests
         {
             Tache tch = ajouteTache();
             choisit("rbImage");
-            Point coin = aLEcran(pbMotif, Point.Empty);
+            Point coin = pbMotif.PointToScreen(Point.Empty);
             capture("bCapturer", coin, coin + new Size(20, 14));
             Assert.Equal(Tache.typeTache.clickImage, tch.type);
             joue();
@@ -248,7 +241,7 @@ namespace SimulMe.Tests
             ajouteTache();
             choisit("rbClavier");
             trouve("tbChoix").Text = "Ab1";
-            clic(aLEcran(tbSaisie, new Point(5, 5)));
+            clic(tbSaisie.PointToScreen(new Point(5, 5)));
             Thread.Sleep(200);
             joue();
             Assert.Equal("Ab1", tbSaisie.Text);
@@ -266,7 +259,7 @@ namespace SimulMe.Tests
         {
             ajouteTache();
             choisit("rbSequence");
-            Point pointSaisie = aLEcran(tbSaisie, new Point(5, 5));
+            Point pointSaisie = tbSaisie.PointToScreen(new Point(5, 5));
             // pendant l'enregistrement (dialogue modal), les événements vont à l'écran sans atteindre la fenêtre de test
             pilote<FormStopRecording>(
                 f => f.Invoke(new MethodInvoker(f.declencheRecording)),
