@@ -28,9 +28,8 @@ public class FChargement : Form
 
     public void setInfoText(string texte)
     {
-        if (InvokeRequired)
-            BeginInvoke(new MethodInvoker(delegate { lbInfo.Text = texte; }));
-        else
-            lbInfo.Text = texte;
+        lbInfo.Text = texte;
+        // le chargement ne rend pas la main aux messages de ce thread : le texte est dessiné tout de suite
+        lbInfo.Refresh();
     }
 }

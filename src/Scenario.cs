@@ -16,7 +16,6 @@ public class Scenario : AZoneParam {
     private string description = "";
     public static bool globalWaiting = false;
     private List<ComposantMacro> listeZoneGraphique;
-    private Thread threadChargement= null;
     public static FChargement FormChargement;
     private AutoResetEvent autoEventLoading;
     private bool InfoCacher = false;
@@ -53,14 +52,11 @@ public class Scenario : AZoneParam {
 
     // generateur de scénario à partir d'un fichier xml
     public Scenario(string fileName, int scrollBarH, int scrollBarV, Control.ControlCollection _colParam, ControlContainer _colPb, FPrincipale _fInvoke, ToolTip _tp, ControlContainer _sc, int hauteur, int largeur) : base("", _colParam, _fInvoke, _tp) {
-        // thread de création de la fenetre de chargement
+        // création de la fenetre de chargement, sur ce thread : libgdiplus (Pango) ne dessine pas de texte sur deux threads à la fois
         autoEventLoading = new AutoResetEvent(false);
         autoEventLoading.Reset();
         _fInvoke.Hide();
-        threadChargement = new Thread(launchWindowsChargement);
-        threadChargement.Start();
-        // on bloque le chargement du scénario
-        autoEventLoading.WaitOne();
+        launchWindowsChargement();
 
         try {
             listeZoneGraphique = new List<ComposantMacro>();
@@ -117,9 +113,6 @@ public class Scenario : AZoneParam {
         FormChargement.Invoke(
             (MethodInvoker)delegate { FormChargement.Close(); }
             );
-        // son thread ne touche plus à l'affichage quand la fenêtre principale reprend la main
-        threadChargement.Join();
-        threadChargement = null;
         _fInvoke.Show();
         
     }
@@ -128,7 +121,9 @@ public class Scenario : AZoneParam {
     private void launchWindowsChargement() {
 
         FormChargement=new FChargement(autoEventLoading);
-        FormChargement.ShowDialog();
+        FormChargement.Show();
+        // cadre et texte dessinés avant que le chargement ne garde ce thread
+        Application.DoEvents();
     }
 
     public void ajouter(ComposantMacro zg) {
