@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Threading;
 using System.Windows.Forms;
 
 /// <summary>
@@ -7,12 +6,10 @@ using System.Windows.Forms;
 /// </summary>
 public class FChargement : Form
 {
-    private AutoResetEvent evenementAffiche;
     private Label lbInfo;
 
-    public FChargement(AutoResetEvent _evenementAffiche)
+    public FChargement()
     {
-        evenementAffiche = _evenementAffiche;
         Text = "Chargement";
         FormBorderStyle = FormBorderStyle.FixedToolWindow;
         StartPosition = FormStartPosition.CenterScreen;
@@ -23,7 +20,6 @@ public class FChargement : Form
         lbInfo.TextAlign = ContentAlignment.MiddleCenter;
         lbInfo.Text = "Chargement du scénario...";
         Controls.Add(lbInfo);
-        Shown += delegate { evenementAffiche.Set(); };
     }
 
     public void setInfoText(string texte)

@@ -17,7 +17,6 @@ public class Scenario : AZoneParam {
     public static bool globalWaiting = false;
     private List<ComposantMacro> listeZoneGraphique;
     public static FChargement FormChargement;
-    private AutoResetEvent autoEventLoading;
     private bool InfoCacher = false;
     private Point InfoMémoLoc;
     private int stepAttente = 30;
@@ -53,8 +52,6 @@ public class Scenario : AZoneParam {
     // generateur de scénario à partir d'un fichier xml
     public Scenario(string fileName, int scrollBarH, int scrollBarV, Control.ControlCollection _colParam, ControlContainer _colPb, FPrincipale _fInvoke, ToolTip _tp, ControlContainer _sc, int hauteur, int largeur) : base("", _colParam, _fInvoke, _tp) {
         // création de la fenetre de chargement, sur ce thread : libgdiplus (Pango) ne dessine pas de texte sur deux threads à la fois
-        autoEventLoading = new AutoResetEvent(false);
-        autoEventLoading.Reset();
         _fInvoke.Hide();
         launchWindowsChargement();
 
@@ -120,7 +117,7 @@ public class Scenario : AZoneParam {
 
     private void launchWindowsChargement() {
 
-        FormChargement=new FChargement(autoEventLoading);
+        FormChargement=new FChargement();
         FormChargement.Show();
         // cadre et texte dessinés avant que le chargement ne garde ce thread
         Application.DoEvents();
