@@ -107,9 +107,7 @@ public class Scenario : AZoneParam {
 
     private void endLoading(FPrincipale _fInvoke) {
         /// on ferme la fenetre de chargement
-        FormChargement.Invoke(
-            (MethodInvoker)delegate { FormChargement.Close(); }
-            );
+        FormChargement.Close();
         _fInvoke.Show();
         
     }
