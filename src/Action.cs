@@ -476,7 +476,7 @@ namespace GardaVel
 
         private void lvListe_SelectedIndexChanged(object sender, EventArgs e)
         {
-            Application.DoEvents();
+            if (!stopSelectedIndexChange) Application.DoEvents();
             if (aEteClick)
             {
                 Static.listeOrdre.ajouter(new Ordre(CodeOrdre.changementTacheAction, this));

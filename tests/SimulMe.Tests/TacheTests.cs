@@ -116,6 +116,17 @@ namespace SimulMe.Tests
                 ((RadioButton)trouve(nom)).Checked = true;
         }
 
+        /// <summary> Des touches (lettres, chiffres) enfoncées et relâchées d'un coup, puis traitées par l'application </summary>
+        static void tape(string touches)
+        {
+            foreach (char c in touches)
+            {
+                Tache.keybd_event((byte)c, 0, 0, 0);
+                Tache.keybd_event((byte)c, 0, 2, 0);
+            }
+            pompe(300);
+        }
+
         Tache ajouteTache()
         {
             appuie("bAjouter");
@@ -240,6 +251,13 @@ namespace SimulMe.Tests
         {
             ajouteTache();
             choisit("rbClavier");
+            // tapées vite dans le champ, les touches attendent pendant que l'application traite la précédente : aucune ne se perd
+            // (sans gestionnaire de fenêtres, X envoie le clavier à la fenêtre sous le pointeur, et Mono au contrôle qui a le focus)
+            Tache.SetCursorPos(450, 320);
+            trouve("tbChoix").Focus();
+            tape("AB");
+            tape("C");
+            Assert.Equal("abc", trouve("tbChoix").Text);
             trouve("tbChoix").Text = "Ab1";
             clic(tbSaisie.PointToScreen(new Point(5, 5)));
             Thread.Sleep(200);
